@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Com.LanviLor.WebControls;
 using Com.LanviLor.WebControls.Button;
-using Com.LanviLor.WebControls.Validate;
+using Com.LanviLor.WebControls.Validator;
 using shop.Logic;
 using shop.Entity;
 using shop.Enums;
