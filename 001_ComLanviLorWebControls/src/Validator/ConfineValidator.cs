@@ -98,10 +98,10 @@ namespace Com.LanviLor.WebControls.Validator
 		{
 			// 添加属性来呈现
 			base.Attributes.Add("CheckType", this.CheckType);
-			// The ASP.NET client validation framework calls the function named in
-			// "evaluationfunction". It must exist in validator.js, which reads CheckType and
-			// ValidateChars from these same attributes.
-			base.Attributes.Add("evaluationfunction", "ConfineValidatorEvaluateIsValid");
+			// The ASP.NET client validation framework calls the function named in the
+			// "evaluationfunction" expando, a script property of the element. It must exist in
+			// validator.js, which reads CheckType and ValidateChars from these attributes.
+			Page.ClientScript.RegisterExpandoAttribute(ClientID, "evaluationfunction", "ConfineValidatorEvaluateIsValid");
 			base.Attributes.Add("ValidateChars", ValidateChars);
 			base.AddAttributesToRender(writer);
 		}
