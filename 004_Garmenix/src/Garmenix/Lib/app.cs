@@ -7,8 +7,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using Garmenix;
 using Garmenix.Lib;
-using Garmenix.DAO;
-using com.minovik.persister;
 using System.Diagnostics;
 using Com.LanviLor.WebControls;
 using System.Xml;
