@@ -3,4 +3,5 @@
 set -e
 cd "$(dirname "$0")"
 dotnet build shop.slnx
-dotnet test shop.slnx --no-build
+# Garmenix's tests show real forms: they run on a virtual X display.
+xvfb-run -a dotnet test shop.slnx --no-build

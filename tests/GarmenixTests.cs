@@ -1,0 +1,347 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using Garmenix;
+using Garmenix.Lib;
+using Xunit;
+
+// Garmenix under Xvfb: a real MainForm, its private handlers called as its menus call them. A timer
+// ticking inside each modal loop works the dialog that the handler shows.
+public class GarmenixTests
+{
+    const string Model = "<?xml version=\"1.0\" encoding=\"gb2312\"?><Garmenix>"
+        + "<Assembly AppName=\"shop\" Comment=\"商店\" /><DataBase Server=\"localhost\" DbName=\"shop\" User=\"sa\" Password=\"\" />"
+        + "<Class Name=\"User\" Comment=\"用户\">"
+        + "<Property Name=\"ID\" Comment=\"编号\" PropertyType=\"System.Guid\" DbType=\"uniqueidentifier\" Area=\"\" Max=\"\" />"
+        + "<Property Name=\"Sex\" Comment=\"性别\" PropertyType=\"System.Enum\" DbType=\"int\" Area=\"Sex\" Max=\"\" /></Class>"
+        + "<Enum Name=\"Sex\" Comment=\"性别\"><Member Name=\"men\" Comment=\"男\" Value=\"0\" /></Enum></Garmenix>";
+
+    static object Field(MainForm f, string name)
+    {
+        return typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+    }
+
+    static void Handle(MainForm f, string handler)
+    {
+        typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { f, EventArgs.Empty });
+    }
+
+    // A failure inside the dialog closes it and is thrown once the handler returns.
+    static void HandleWithDialog(MainForm f, string handler, Action<Form> work)
+    {
+        Exception failure = null;
+        Timer timer = new Timer();
+        timer.Interval = 50;
+        timer.Tick += delegate
+        {
+            foreach (Form d in Application.OpenForms)
+                if (d != f && d.Visible)
+                {
+                    timer.Stop();
+                    try { work(d); }
+                    catch (Exception e) { failure = e; d.DialogResult = DialogResult.Cancel; }
+                    return;
+                }
+        };
+        timer.Start();
+        Handle(f, handler);
+        timer.Dispose();
+        if (failure != null)
+            throw failure;
+    }
+
+    // The file dialogs keep FileName when cancelled, as MainForm's comments say.
+    static void HandleWithFile(MainForm f, string handler, string dialog, string path)
+    {
+        ((FileDialog)Field(f, dialog)).FileName = path;
+        HandleWithDialog(f, handler, d => d.DialogResult = DialogResult.Cancel);
+    }
+
+    static MainForm Start()
+    {
+        MainForm f = new MainForm();
+        f.Show();
+        Application.DoEvents();
+        return f;
+    }
+
+    static MainForm Open()
+    {
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".fenledex");
+        File.WriteAllText(path, Model, Encoding.GetEncoding("GB2312"));
+        MainForm f = Start();
+        HandleWithFile(f, "menuItem2_Click", "openFileDialog1", path);
+        return f;
+    }
+
+    static string XmlView(MainForm f)
+    {
+        return ((TextBox)Field(f, "txtViewCode")).Text;
+    }
+
+    static TreeNode Root(MainForm f)
+    {
+        return ((TreeView)Field(f, "treeList")).Nodes[0];
+    }
+
+    static void Set(Form d, string name, string text)
+    {
+        d.Controls.Find(name, true)[0].Text = text;
+    }
+
+    static void Click(Form d, string name)
+    {
+        ((Button)d.Controls.Find(name, true)[0]).PerformClick();
+    }
+
+    // Double-clicks a tree node; the dialog it opens gets work, then OK.
+    static void Edit(MainForm f, TreeNode node, Action<Form> work)
+    {
+        ((TreeView)Field(f, "treeList")).SelectedNode = node;
+        HandleWithDialog(f, "treeList_DoubleClick", d => { work(d); Click(d, "btnOK"); });
+    }
+
+    // Boxes are 220 pixels wide: a top-left corner starts a dark line 220 right, both sides go 14 down,
+    // and they do not both go on above it (a connector ends at one of its top corners).
+    static int Boxes(Bitmap bm)
+    {
+        Func<int, int, bool> dark = (x, y) => bm.GetPixel(x, y).R < 128;
+        int n = 0;
+        for (int y = 1; y < bm.Height - 14; y++)
+            for (int x = 0; x < bm.Width - 220; x++)
+            {
+                int i = 0;
+                while (i <= 220 && dark(x + i, y) && (i > 14 || dark(x, y + i) && dark(x + 220, y + i)))
+                    i++;
+                if (i > 220 && !(dark(x, y - 1) && dark(x + 220, y - 1)))
+                    n++;
+            }
+        return n;
+    }
+
+    [Fact]
+    public void StartShowsTheEmptyModel()
+    {
+        using (MainForm f = Start())
+        {
+            Assert.Contains("<Assembly AppName=\"NewApp\"", XmlView(f));
+            Assert.Equal("NewApp", Root(f).Text);
+            Assert.Empty(Root(f).Nodes);
+            Assert.Equal(0, Boxes((Bitmap)((PictureBox)Field(f, "pbox")).Image));
+        }
+    }
+
+    [Fact]
+    public void OpenFillsTheXmlViewTreeAndPicture()
+    {
+        using (MainForm f = Open())
+        {
+            Assert.Contains("<Class Name=\"User\" Comment=\"用户\">", XmlView(f));
+            Assert.Equal("shop", Root(f).Text);
+            Assert.Equal(new[] { "User", "Sex" }, new[] { Root(f).Nodes[0].Text, Root(f).Nodes[1].Text });
+            Assert.Equal("Sex", Root(f).Nodes[0].Nodes[1].Text);
+            Assert.Equal("men", Root(f).Nodes[1].Nodes[0].Text);
+            Assert.Equal(2, Boxes((Bitmap)((PictureBox)Field(f, "pbox")).Image));
+        }
+    }
+
+    [Fact]
+    public void AppConfigFormEditsTheModelAndAddsAndRemovesClassesAndEnums()
+    {
+        using (MainForm f = Open())
+        {
+            Edit(f, Root(f), d =>
+            {
+                Set(d, "txtAppName", "mall");
+                Set(d, "txtDbName", "malldb");
+                Set(d, "txtNewClass", "Brand");
+                Click(d, "btnAddClass");
+                ((ListBox)d.Controls.Find("lstEnum", true)[0]).SelectedIndex = 0;
+                Click(d, "btnRemoveEnum");
+            });
+            GarmenixXmlDocManager doc = (GarmenixXmlDocManager)Field(f, "doc");
+            Assert.Equal("mall", doc.AppConfig.AppName);
+            Assert.Equal("malldb", doc.DbConifg.DbName);
+            Assert.Contains("<Assembly AppName=\"mall\"", XmlView(f));
+            Assert.Contains("<Class Name=\"Brand\"", XmlView(f));
+            Assert.DoesNotContain("<Enum", XmlView(f));
+            Assert.Equal(new[] { "User", "Brand" }, new[] { Root(f).Nodes[0].Text, Root(f).Nodes[1].Text });
+            Assert.Equal(2, Root(f).Nodes.Count);
+        }
+    }
+
+    [Fact]
+    public void AppClassFormRenamesAndAddsAndRemovesProperties()
+    {
+        using (MainForm f = Open())
+        {
+            Edit(f, Root(f).Nodes[0], d =>
+            {
+                Set(d, "txtName", "Customer");
+                Set(d, "txtNewProperty", "Tel");
+                Click(d, "btnAddProperty");
+                ((ListBox)d.Controls.Find("lstProperty", true)[0]).SelectedIndex = 1;
+                Click(d, "btnRemoveProperty");
+            });
+            Assert.Contains("<Class Name=\"Customer\" Comment=\"用户\">", XmlView(f));
+            Assert.Contains("<Property Name=\"Tel\" Comment=\"\" PropertyType=\"System.String\" DbType=\"nvarchar(50)\"", XmlView(f));
+            Assert.DoesNotContain("<Property Name=\"Sex\"", XmlView(f));
+            Assert.Equal("Customer", Root(f).Nodes[0].Text);
+            Assert.Equal(new[] { "ID", "Tel" }, new[] { Root(f).Nodes[0].Nodes[0].Text, Root(f).Nodes[0].Nodes[1].Text });
+        }
+    }
+
+    [Fact]
+    public void ClassPropertyFormEditsEveryField()
+    {
+        using (MainForm f = Open())
+        {
+            Edit(f, Root(f).Nodes[0].Nodes[1], d =>
+            {
+                Set(d, "txtName", "Age");
+                Set(d, "txtComment", "年龄");
+                ((ComboBox)d.Controls.Find("cmbPropertyType", true)[0]).SelectedItem = "System.Int32";
+                Set(d, "txtDbType", "int");
+                Set(d, "txtArea", "0");
+                Set(d, "txtMax", "150");
+            });
+            Assert.Contains("<Property Name=\"Age\" Comment=\"年龄\" PropertyType=\"System.Int32\" DbType=\"int\" Area=\"0\" Max=\"150\" />", XmlView(f));
+            Assert.Equal("Age", Root(f).Nodes[0].Nodes[1].Text);
+        }
+    }
+
+    [Fact]
+    public void AppEnumFormRenamesAndAddsMembers()
+    {
+        using (MainForm f = Open())
+        {
+            Edit(f, Root(f).Nodes[1], d =>
+            {
+                Set(d, "txtName", "Gender");
+                Set(d, "txtNewMember", "women");
+                Click(d, "btnAddMember");
+            });
+            Assert.Contains("<Enum Name=\"Gender\" Comment=\"性别\">", XmlView(f));
+            Assert.Contains("<Member Name=\"women\" Comment=\"\" Value=\"1\" />", XmlView(f));
+            Assert.Equal("women", Root(f).Nodes[1].Nodes[1].Text);
+        }
+    }
+
+    [Fact]
+    public void EnumMemberFormEditsNameCommentAndValue()
+    {
+        using (MainForm f = Open())
+        {
+            Edit(f, Root(f).Nodes[1].Nodes[0], d =>
+            {
+                Set(d, "txtName", "male");
+                Set(d, "txtComment", "男性");
+                Set(d, "txtValue", "5");
+            });
+            Assert.Contains("<Member Name=\"male\" Comment=\"男性\" Value=\"5\" />", XmlView(f));
+            Assert.Equal("male", Root(f).Nodes[1].Nodes[0].Text);
+        }
+    }
+
+    [Fact]
+    public void CancelInAnyDialogChangesNothing()
+    {
+        using (MainForm f = Open())
+        {
+            string before = Field(f, "doc").ToString();
+            TreeNode[] nodes = { Root(f), Root(f).Nodes[0], Root(f).Nodes[0].Nodes[1], Root(f).Nodes[1], Root(f).Nodes[1].Nodes[0] };
+            foreach (TreeNode node in nodes)
+            {
+                ((TreeView)Field(f, "treeList")).SelectedNode = node;
+                HandleWithDialog(f, "treeList_DoubleClick", d =>
+                {
+                    foreach (Control c in d.Controls)
+                    {
+                        if (c is TextBox)
+                            c.Text = "changed";
+                        if (c is ListBox)
+                            ((ListBox)c).SelectedIndex = 0;
+                    }
+                    foreach (Control c in d.Controls)
+                        if (c.Name.StartsWith("btnAdd") || c.Name.StartsWith("btnRemove"))
+                            ((Button)c).PerformClick();
+                    Click(d, "btnCancel");
+                });
+            }
+            Assert.Equal(before, XmlView(f));
+            Assert.Equal(before, Field(f, "doc").ToString());
+        }
+    }
+
+    [Fact]
+    public void SaveAndOpenAgainGiveTheSameModel()
+    {
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".fenledex");
+        string saved;
+        using (MainForm f = Open())
+        {
+            Edit(f, Root(f).Nodes[0], d => Set(d, "txtComment", "顾客"));
+            saved = Field(f, "doc").ToString();
+            HandleWithFile(f, "menuItem10_Click", "saveFileDialog1", path);
+        }
+        using (MainForm f = Start())
+        {
+            HandleWithFile(f, "menuItem2_Click", "openFileDialog1", path);
+            Assert.Equal(saved, Field(f, "doc").ToString());
+            Assert.Contains("顾客", XmlView(f));
+        }
+    }
+
+    [Fact]
+    public void RedrawDrawsABoxPerClassAndEnum()
+    {
+        using (MainForm f = Open())
+        {
+            Edit(f, Root(f), d =>
+            {
+                Set(d, "txtNewClass", "Brand");
+                Click(d, "btnAddClass");
+            });
+            Handle(f, "pbox_DoubleClick");
+            Assert.Equal(3, Boxes((Bitmap)((PictureBox)Field(f, "pbox")).Image));
+        }
+    }
+
+    [Fact]
+    public void InThisRectIsTrueOnlyForOverlappingRectangles()
+    {
+        ClassRect r = new ClassRect();
+        r.x = 10; r.y = 10; r.width = 100; r.height = 50;
+        Assert.True(r.InThisRect(100, 50, 100, 100));
+        Assert.True(r.InThisRect(0, 0, 200, 200));
+        Assert.True(r.InThisRect(20, 20, 5, 5));
+        Assert.False(r.InThisRect(111, 10, 50, 50));
+        Assert.False(r.InThisRect(10, 0, 100, 9));
+    }
+
+    [Fact]
+    public void SelectNodeByTagNameGivesNullWhereGetChildNodeByTagNameCreates()
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml("<a><b /></a>");
+        Assert.Null(XmlOpteration.SelectNodeByTagName(doc.DocumentElement, "c"));
+        Assert.Same(doc.DocumentElement.FirstChild, XmlOpteration.GetChildNodeByTagName(doc.DocumentElement, "b"));
+        XmlNode c = XmlOpteration.GetChildNodeByTagName(doc.DocumentElement, "c");
+        Assert.Same(c, XmlOpteration.SelectNodeByTagName(doc.DocumentElement, "c"));
+        Assert.Equal("<a><b /><c /></a>", doc.OuterXml);
+    }
+
+    [Fact]
+    public void TemplateParseReplacesKnownKeysAndEmptiesOthers()
+    {
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".fenledex");
+        File.WriteAllText(path, Model, Encoding.GetEncoding("GB2312"));
+        ApsxmlClassConfig user = new GarmenixXmlDocManager(path).ApsxmlClassConfigs[0];
+        TemplateParse tp = new TemplateParse("[%ClassName%]:[% EntityClass %]|[%App.Assembly.AppName%]|[%App.Assembly.Version%]|[%Nothing%]|[%App.DataBase.DbName%]", user);
+        Assert.Equal("User:shop.Entity.User|shop|||shop", tp.GetParse());
+    }
+}
