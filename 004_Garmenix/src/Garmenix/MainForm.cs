@@ -479,9 +479,9 @@ namespace Garmenix
 			foreach(string s in dirs)
 			{
 				// Takes the trailing "\name" part of the subdirectory path, including the leading
-				// backslash, and appends it to dest. A doubled backslash from a dest that already
+				// separator ('/' in Mono's paths), and appends it to dest. A doubled backslash from a dest that already
 				// ends in '\' is collapsed, for example "D:\out\" + "\img" becomes "D:\out\img".
-				dp=s.Substring(s.LastIndexOf("\\"));
+				dp=s.Substring(s.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
 				dp=dest+dp;
 				dp=dp.Replace("\\\\","\\");
 				CopyDirectory(s,dp);
@@ -589,7 +589,7 @@ namespace Garmenix
 			string projectPath = System.IO.Path.GetDirectoryName(xmlpath);
 			string entityPath=projectPath+"\\Unity\\Entity";
 			string logicPath=projectPath+"\\Unity\\Logic";
-			string dllPath=projectPath+"\\Dll";
+			string dllPath=projectPath+"\\dll";
 			string dbPath=projectPath+"\\Data";
 			string docPath=projectPath+"\\项目文档";
 			// The current directory is set to the project folder, presumably because the template
@@ -673,15 +673,15 @@ namespace Garmenix
 			WebProjectManager prjWeb=new WebProjectManager(this.doc.AppConfig.AppName,prj.ProjectGuid);
 			foreach(ApsxmlClassConfig axcc in this.doc.ApsxmlClassConfigs.GetCollection())
 			{
-				ProjectIncludeFile pifItem= new ProjectIncludeFile(axcc.Name+ "list.aspx");
+				ProjectIncludeFile pifItem= new ProjectIncludeFile(axcc.Name+ "List.aspx");
 				pifItem.BuildAction="Content";
 				// Each .aspx file is added as Content with no code-behind link. Its .aspx.cs file
 				// keeps the default settings and is marked as dependent on the page.
 				pifItem.SubType=null;
 				pifItem.DependentUpon=null;
 				prjWeb.ProjectIncludeFiles.Add(pifItem);
-				pifItem= new ProjectIncludeFile(axcc.Name+ "list.aspx.cs");
-				pifItem.DependentUpon=axcc.Name+ "list.aspx";
+				pifItem= new ProjectIncludeFile(axcc.Name+ "List.aspx.cs");
+				pifItem.DependentUpon=axcc.Name+ "List.aspx";
 				prjWeb.ProjectIncludeFiles.Add(pifItem);
 				pifItem= new ProjectIncludeFile(axcc.Name+ "Edit.aspx");
 				pifItem.BuildAction="Content";
@@ -704,7 +704,7 @@ namespace Garmenix
 			slnWeb.Save();
 			//生成文档
 			//图形文件
-			this.pbox.Image.Save(docPath+@"\类图.jpg");
+			this.pbox.Image.Save((docPath+@"\类图.jpg").Replace('\\',System.IO.Path.DirectorySeparatorChar));
 			//数据库表结构文档
 			System.Text.StringBuilder sb=new System.Text.StringBuilder();
 			sb.Append("<html><body>");

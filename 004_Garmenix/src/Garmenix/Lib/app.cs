@@ -258,8 +258,8 @@ namespace Garmenix.Lib
                 HtmlAnchor a = new HtmlAnchor();
                 // The target "iright" names the frame into which the list page opens.
                 a.Target = "iright";
-                // The link is built as Name + "List.aspx", while BuildListFile writes
-                // "{Name}list.aspx"; both names have to stay in step for the links to resolve.
+                // The link is built as Name + "List.aspx", the name BuildListFile writes; both
+                // names have to stay in step for the links to resolve.
                 a.HRef = xcc.Name + "List.aspx";
                 a.InnerText = xcc.Comment;
                 c.Controls.Add(a);
@@ -312,14 +312,14 @@ namespace Garmenix.Lib
                 result = tp.GetParse();
                 // Each class config produces a page and its code-behind, both named after Name;
                 // existing files are overwritten because append is false.
-                path = string.Format(@"web/{0}list.aspx", xcc.Name);
+                path = string.Format(@"web/{0}List.aspx", xcc.Name);
                 sw = new StreamWriter(path, false, System.Text.Encoding.GetEncoding("GB2312"));
                 sw.Write(result);
                 sw.Close();
 
                 tp = new TemplateParse(aspxcs, xcc);
                 result = tp.GetParse();
-                path = string.Format(@"web/{0}list.aspx.cs", xcc.Name);
+                path = string.Format(@"web/{0}List.aspx.cs", xcc.Name);
                 sw = new StreamWriter(path, false, System.Text.Encoding.GetEncoding("GB2312"));
                 sw.Write(result);
                 sw.Close();
