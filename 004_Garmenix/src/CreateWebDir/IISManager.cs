@@ -20,9 +20,11 @@ namespace CreateWebDir {
 			Server = strServer;
 		}
 
-		//打开 .webapp 目录，读入已有的虚拟目录
+		//打开 .webapp 目录，读入已有的虚拟目录。设置从程序自己的配置文件读：生成时 BuildMenu 用过 System.Web，
+		//在程序域不是默认域时(如测试宿主)，System.Web 接管的 AppSettings 就只是 web 配置了
 		public void Connect() {
-			appConfigDir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["AppConfigDir"]);
+			string dir = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["AppConfigDir"].Value;
+			appConfigDir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dir);
 			Directory.CreateDirectory(appConfigDir);
 			VirtualDirs.Clear();
 			foreach (string file in Directory.GetFiles(appConfigDir, "*.webapp")) {
