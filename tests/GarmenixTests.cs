@@ -1,8 +1,12 @@
 using System;
+using System.CodeDom.Compiler;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using Garmenix;
@@ -343,5 +347,63 @@ public class GarmenixTests
         ApsxmlClassConfig user = new GarmenixXmlDocManager(path).ApsxmlClassConfigs[0];
         TemplateParse tp = new TemplateParse("[%ClassName%]:[% EntityClass %]|[%App.Assembly.AppName%]|[%App.Assembly.Version%]|[%Nothing%]|[%App.DataBase.DbName%]", user);
         Assert.Equal("User:shop.Entity.User|shop|||shop", tp.GetParse());
+    }
+
+    static readonly string[] ShopClasses = { "Brand", "Dept", "Goods", "GoodsSort", "OrderForm", "User" };
+
+    // Garmenix reads lib\ and web\ beside Garmenix.exe (Application.ExecutablePath, which is argv[0]). The test host
+    // is another program, so argv[0] is set to the Garmenix.exe beside the tests, as `mono Garmenix.exe` starts it.
+    [DllImport("__Internal")]
+    static extern int mono_runtime_set_main_args(int argc, string[] argv);
+
+    // The shop model (tests/data) opened from a new folder, then Generate (F5), which makes the virtual directory anew.
+    static MainForm Generate(out string folder)
+    {
+        File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "webapps", "shop.webapp"));
+        folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Directory.CreateDirectory(folder);
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "shop.fenledex"), Path.Combine(folder, "shop.fenledex"));
+        mono_runtime_set_main_args(1, new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Garmenix.exe") });
+        MainForm f = Start();
+        HandleWithFile(f, "menuItem2_Click", "openFileDialog1", Path.Combine(folder, "shop.fenledex"));
+        Handle(f, "menuItem11_Click");
+        return f;
+    }
+
+    static void Compile(string output, string options, string[] files, params string[] references)
+    {
+        CompilerParameters parameters = new CompilerParameters(references, output);
+        parameters.CompilerOptions = options;
+        CompilerResults results = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromFile(parameters, files);
+        Assert.False(results.Errors.HasErrors, string.Join("\n", results.Errors.Cast<CompilerError>().Select(e => e.ToString())));
+    }
+
+    [Fact]
+    public void GenerateWritesTheProjectBesideTheModelAndItsCodeCompiles()
+    {
+        string dir;
+        using (Generate(out dir)) { }
+        string[] files = { "Unity/Enums.cs", "Unity/PersisterHelper.cs", "Unity/AssemblyInfo.cs", "Unity/shop.csproj", "Data/shop.sql",
+            "web/ControlHelper.cs", "web/ManageMenu.htm", "web/index.htm", "web/leftMenu.htm", "web/css/main.css", "web/AssemblyInfo.cs",
+            "web/shop.web.csproj", "web/shop.web.csproj.webinfo", "shop.sln", "项目文档/类图.jpg", "项目文档/数据库表结构.doc" };
+        foreach (string name in ShopClasses)
+            files = files.Concat(new[] { "Unity/Entity/" + name + ".cs", "Unity/Logic/" + name + "Manager.cs",
+                "web/" + name + "List.aspx", "web/" + name + "List.aspx.cs", "web/" + name + "Edit.aspx", "web/" + name + "Edit.aspx.cs" }).ToArray();
+        foreach (string file in files)
+            Assert.True(File.Exists(Path.Combine(dir, file)), file);
+        foreach (Match link in Regex.Matches(File.ReadAllText(Path.Combine(dir, "web/ManageMenu.htm")), "href=\"([^\"]+)\""))
+            Assert.True(File.Exists(Path.Combine(dir, "web", link.Groups[1].Value)), link.Value);
+        Assert.Contains("server=127.0.0.1;database=shop;user id=sa;password=", File.ReadAllText(Path.Combine(dir, "web/web.config")));
+        Assert.Contains("<path>" + Path.Combine(dir, "web") + "</path>", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "webapps", "shop.webapp")));
+
+        // The class library against FENLEDEX.Persister, then the web code with it against Com.LanviLor.WebControls, as the
+        // projects' references name them (the web files are GB2312, Garmenix's encoding).
+        string dll = Path.Combine(dir, "dll") + "/";
+        Directory.CreateDirectory(Path.Combine(dir, "web", "bin"));
+        Compile(Path.Combine(dir, "web", "bin", "shop.dll"), "", Directory.GetFiles(Path.Combine(dir, "Unity"), "*.cs", SearchOption.AllDirectories),
+            "System.dll", "System.Data.dll", "System.Xml.dll", dll + "FENLEDEX.Persister.dll");
+        Compile(Path.Combine(dir, "web", "bin", "shop.web.dll"), "/codepage:936", Directory.GetFiles(Path.Combine(dir, "web"), "*.cs"),
+            "System.dll", "System.Data.dll", "System.Drawing.dll", "System.Web.dll", dll + "FENLEDEX.Persister.dll",
+            dll + "Com.LanviLor.WebControls.dll", Path.Combine(dir, "web", "bin", "shop.dll"));
     }
 }
