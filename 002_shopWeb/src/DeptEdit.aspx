@@ -1,0 +1,12 @@
+<%@ Page language="c#" AutoEventWireup="false" Inherits="shop.Web.DeptEdit" %>
+<%@ Register TagPrefix="lv" Namespace="Com.LanviLor.WebControls.Button" Assembly="Com.LanviLor.WebControls" %>
+<html>
+<head><title>部门</title></head>
+<body>
+<form runat="server">
+<asp:Panel id="plList" runat="server"></asp:Panel>
+<lv:ConfirmButton id="btnConfirm" runat="server"></lv:ConfirmButton>
+<lv:CancelButton id="btnCancel" runat="server"></lv:CancelButton>
+</form>
+</body>
+</html>
