@@ -1,8 +1,8 @@
 // Stand-in for Microsoft SQL Server: the databases, each a SQLite file run through Microsoft.Data.Sqlite, and one
 // client's session on them. Statements go to SQLite as they are, but for the T-SQL of this project that SQLite does
-// not take: CREATE DATABASE, USE, EXECUTE sp_addextendedproperty, ALTER TABLE ... WITH NOCHECK ADD CONSTRAINT ...
-// FOREIGN KEY (kept by triggers), "delete [T] where" and "ON [PRIMARY]". Result columns get SQL Server types from
-// their declared types, or from their values where SQLite declares none.
+// not take: CREATE DATABASE, USE, CREATE PROCEDURE, EXECUTE sp_addextendedproperty, ALTER TABLE ... WITH NOCHECK
+// ADD CONSTRAINT ... FOREIGN KEY (kept by triggers), "delete [T] where" and "ON [PRIMARY]". Result columns get
+// SQL Server types from their declared types, or from their values where SQLite declares none.
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
@@ -39,7 +39,7 @@ sealed class Server
         Open(database).Dispose();
     }
 
-    // Opens, and makes if new, a database with the stand-in's own table for descriptions.
+    // Opens, and makes if new, a database with the stand-in's own tables for descriptions and procedures.
     public SqliteConnection Open(string database)
     {
         var connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = FileOf(database) }.ToString());
@@ -48,6 +48,7 @@ sealed class Server
         command.CommandText = """
             PRAGMA journal_mode=WAL;
             create table if not exists [__ExtendedProperties](name, value, level0type, level0name, level1type, level1name, level2type, level2name);
+            create table if not exists [__Procedures](name text primary key collate nocase, parameters text, body text);
             """;
         command.ExecuteNonQuery();
         return connection;
@@ -72,6 +73,8 @@ sealed class Session(Server server, TokenWriter output) : IDisposable
     const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.Singleline;
     static readonly Regex UseDatabase = new(@"^\s*use\s+\[?(\w+)\]?\s*;?\s*$", Options);
     static readonly Regex CreateDatabase = new(@"^\s*create\s+database\s+\[?(\w+)\]?", Options);
+    static readonly Regex CreateProcedure = new(@"^\s*create\s+proc(?:edure)?\s+(?:\[?dbo\]?\.)?\[?(\w+)\]?\s*(.*?)\s+as\s+(.*?)\s*$", Options);
+    static readonly Regex Parameter = new(@"@(\w+)\s+(\w+)\s*(?:\(\s*(\w+)\s*(?:,\s*(\d+)\s*)?\))?", Options);
     static readonly Regex ExtendedProperty = new(@"^\s*exec(?:ute)?\s+sp_addextendedproperty\s+(.*?)\s*;?\s*$", Options);
     static readonly Regex UnicodeLiteral = new(@"(^|,)\s*N'", Options);
     static readonly Regex ForeignKey = new(@"^\s*alter\s+table\s+\[?(\w+)\]?\s+with\s+nocheck\s+add\s+constraint\s+\[?(\w+)\]?\s+foreign\s+key\s*\(\s*\[?(\w+)\]?\s*\)\s*references\s+(?:\[?dbo\]?\.)?\[?(\w+)\]?\s*\(\s*\[?(\w+)\]?\s*\)\s*;?\s*$", Options);
@@ -97,6 +100,15 @@ sealed class Session(Server server, TokenWriter output) : IDisposable
         ["smalldatetime"] = "datetime", ["nvarchar"] = "nvarchar", ["nchar"] = "nvarchar", ["varchar"] = "varchar",
         ["char"] = "varchar", ["ntext"] = "ntext", ["text"] = "text", ["varbinary"] = "varbinary", ["binary"] = "varbinary",
         ["image"] = "varbinary",
+    };
+
+    // SqlDbType numbers, as the parameter-derivation rows give them.
+    static readonly Dictionary<string, short> ManagedTypes = new(StringComparer.OrdinalIgnoreCase)
+    {
+        ["bigint"] = 0, ["binary"] = 1, ["bit"] = 2, ["char"] = 3, ["datetime"] = 4, ["decimal"] = 5, ["numeric"] = 5,
+        ["float"] = 6, ["image"] = 7, ["int"] = 8, ["money"] = 9, ["nchar"] = 10, ["ntext"] = 11, ["nvarchar"] = 12,
+        ["real"] = 13, ["uniqueidentifier"] = 14, ["smalldatetime"] = 15, ["smallint"] = 16, ["smallmoney"] = 17,
+        ["text"] = 18, ["tinyint"] = 20, ["varbinary"] = 21, ["varchar"] = 22,
     };
 
     public TokenWriter Output = output;
@@ -132,9 +144,12 @@ sealed class Session(Server server, TokenWriter output) : IDisposable
         string procedure = name.Split('.')[^1].Trim('[', ']');
         bool ok = Try(0xFF, () =>
         {
-            if (!procedure.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
-                throw new SqlError(2812, $"Could not find stored procedure '{procedure}'.");
-            Statement((string)parameters[0].value, parameters.Skip(2), 0xFF);
+            if (procedure.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
+                Statement((string)parameters[0].value, parameters.Skip(2), 0xFF);
+            else if (procedure.Equals("sp_procedure_params_100_managed", StringComparison.OrdinalIgnoreCase))
+                DeriveParameters((string)parameters.First(p => p.name == "@procedure_name").value);
+            else
+                Statement((Find(procedure) ?? throw new SqlError(2812, $"Could not find stored procedure '{procedure}'.")).body, parameters, 0xFF);
         });
         if (ok) Output.ReturnStatus(0);
         Output.Done(0xFE, (ushort)((more ? 0x01 : 0) | (ok ? 0 : 0x02)), 0, -1);
@@ -187,6 +202,9 @@ sealed class Session(Server server, TokenWriter output) : IDisposable
             Use(m.Groups[1].Value, false);
         else if ((m = CreateDatabase.Match(text)).Success)
             server.Create(m.Groups[1].Value);
+        else if ((m = CreateProcedure.Match(text)).Success)
+            Sqlite("insert into [__Procedures](name, parameters, body) values(@name, @parameters, @body)",
+                [("@name", m.Groups[1].Value), ("@parameters", m.Groups[2].Value), ("@body", m.Groups[3].Value)], token);
         else if ((m = ExtendedProperty.Match(text)).Success)
             Sqlite($"insert into [__ExtendedProperties] values({UnicodeLiteral.Replace(m.Groups[1].Value, "$1'")})", [], token);
         else if ((m = ForeignKey.Match(text)).Success)
@@ -254,6 +272,49 @@ sealed class Session(Server server, TokenWriter output) : IDisposable
         byte scale = type != "decimal" ? (byte)0
             : (byte)values.Select(v => decimal.GetBits(Convert.ToDecimal(v, CultureInfo.InvariantCulture))[3] >> 16 & 0xFF).DefaultIfEmpty(0).Max();
         return new Column(name, type, scale);
+    }
+
+    (string parameters, string body)? Find(string procedure)
+    {
+        using var command = connection.CreateCommand();
+        command.Transaction = transaction;
+        command.CommandText = "select parameters, body from [__Procedures] where name = @name";
+        command.Parameters.AddWithValue("@name", procedure);
+        using var reader = command.ExecuteReader();
+        return reader.Read() ? (reader.GetString(0), reader.GetString(1)) : null;
+    }
+
+    // The rows of sys.sp_procedure_params_100_managed, as SqlCommand.DeriveParameters reads them: the return value
+    // first, then each parameter; none for a procedure that does not exist.
+    void DeriveParameters(string procedure)
+    {
+        string[] names = ["PARAMETER_NAME", "PARAMETER_TYPE", "MANAGED_DATA_TYPE", "CHARACTER_MAXIMUM_LENGTH", "NUMERIC_PRECISION",
+            "NUMERIC_SCALE", "TYPE_CATALOG_NAME", "TYPE_SCHEMA_NAME", "TYPE_NAME", "XML_CATALOGNAME", "XML_SCHEMANAME",
+            "XML_SCHEMACOLLECTIONNAME", "SS_DATETIME_PRECISION"];
+        string[] types = ["nvarchar", "smallint", "smallint", "int", "smallint", "smallint", "nvarchar", "nvarchar", "nvarchar",
+            "nvarchar", "nvarchar", "nvarchar", "int"];
+        var rows = new List<object[]>();
+        var found = Find(procedure);
+        if (found != null)
+        {
+            rows.Add(ParameterRow("@RETURN_VALUE", 4, "int", null, null));
+            foreach (Match p in Parameter.Matches(found.Value.parameters))
+                rows.Add(ParameterRow("@" + p.Groups[1].Value, 1, p.Groups[2].Value, p.Groups[3].Value, p.Groups[4].Value));
+        }
+        Result(names.Select((n, i) => new Column(n, types[i])).ToList(), rows, 0xFF);
+    }
+
+    static object[] ParameterRow(string name, short direction, string type, string size, string scale)
+    {
+        if (!ManagedTypes.TryGetValue(type, out short managed))
+            throw new SqlError(2715, $"Column, parameter, or variable {name}: Cannot find data type {type}.");
+        bool sized = type.ToLowerInvariant() is "binary" or "char" or "nchar" or "nvarchar" or "varbinary" or "varchar";
+        bool exact = managed == 5;
+        object length = !sized ? DBNull.Value : string.IsNullOrEmpty(size) ? 1 : size.Equals("max", StringComparison.OrdinalIgnoreCase) ? -1 : int.Parse(size);
+        object precision = exact ? short.Parse(string.IsNullOrEmpty(size) ? "18" : size) : DBNull.Value;
+        object numericScale = exact ? short.Parse(string.IsNullOrEmpty(scale) ? "0" : scale) : DBNull.Value;
+        return [name, direction, managed, length, precision, numericScale, DBNull.Value, DBNull.Value, type, DBNull.Value,
+            DBNull.Value, DBNull.Value, DBNull.Value];
     }
 
     public void Dispose()
