@@ -235,6 +235,9 @@ namespace FENLEDEX.Persister.Data
 					// Asks the provider to fill the command's parameters from the stored procedure
 					// definition.
 					ReflectCommand(cmd);
+					// The provider puts the return value first; the callers' values are for the parameters after it.
+					if (cmd.Parameters.Count > 0 && ((IDataParameter)cmd.Parameters[0]).Direction == ParameterDirection.ReturnValue)
+						cmd.Parameters.RemoveAt(0);
 					IDataParameter[] discoveredParameters = new IDataParameter[cmd.Parameters.Count];
 					// Copied out so the result stays valid after the command is disposed.
 					cmd.Parameters.CopyTo(discoveredParameters, 0);
