@@ -163,7 +163,7 @@ sealed class Session(Server server, TokenWriter output) : IDisposable
             transaction = connection.BeginTransaction();
             Output.EnvChange(8, BitConverter.GetBytes(++transactionId), []);
         }
-        else
+        else if (request is 7 or 8)
         {
             if (transaction == null)
                 throw new SqlError(3902, "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.");
@@ -173,6 +173,8 @@ sealed class Session(Server server, TokenWriter output) : IDisposable
             transaction = null;
             Output.EnvChange((byte)(request == 7 ? 9 : 10), [], BitConverter.GetBytes(transactionId));
         }
+        else
+            throw new SqlError(50000, $"The stand-in takes no transaction manager request of type {request}.");
         Output.Done(0xFD, 0, 0, -1);
     });
 

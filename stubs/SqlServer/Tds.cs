@@ -52,7 +52,7 @@ sealed class Connection(Server server, TcpClient client)
                 }
                 if (session == null) return;
                 session.Output = output;
-                // A pooled connection taken again asks for a reset: back to its login's database, no transaction.
+                // A pooled connection taken again asks for a reset: back to its login's database.
                 if ((status & 0x18) != 0) session.Reset();
                 if (type == 0x01)
                 {
@@ -91,8 +91,11 @@ sealed class Connection(Server server, TcpClient client)
                 Send(0x04, output.ToArray());
             }
         }
-        catch (EndOfStreamException) { }
-        catch (IOException) { }
+        catch (IOException) { } // the client has gone
+        catch (Exception e)
+        {
+            Console.Error.WriteLine($"connection closed: {e.Message}");
+        }
         finally
         {
             session?.Dispose();
