@@ -5,7 +5,7 @@ using shop.Enums;
 using shop.Logic;
 using Xunit;
 
-// The shop's managers on the shop's tables (005_shop/Data/shop.sql), through the SQL Server stand-in.
+// The shop's managers on the shop's tables (002_shopWeb/shop.sql), through the SQL Server stand-in.
 public class ShopManagerTests
 {
     [Fact]

@@ -22,7 +22,7 @@ using Xunit;
 // as a browser sends it.
 public class WebControlsTests
 {
-    class TestPage : BaseForm
+    internal class TestPage : BaseForm
     {
         public HtmlForm Form1 = new HtmlForm();
         public event EventHandler Loading;
@@ -64,7 +64,7 @@ public class WebControlsTests
     // a domain of their own and the other tests keep reading App.config.
     static readonly AppDomain Web = AppDomain.CreateDomain("web", null, AppDomain.CurrentDomain.SetupInformation);
 
-    static void InWeb(CrossAppDomainDelegate test)
+    internal static void InWeb(CrossAppDomainDelegate test)
     {
         Web.DoCallBack(new Runner { Test = test }.Run);
     }
@@ -81,7 +81,7 @@ public class WebControlsTests
         }
     }
 
-    static string Run(Page page, string form, LoginUser user = null)
+    internal static string Run(Page page, string form, LoginUser user = null)
     {
         AppDomain.CurrentDomain.SetData(".appVPath", "/");
         AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
@@ -97,7 +97,7 @@ public class WebControlsTests
     }
 
     // The form that a postback of the page that gave html posts, with these fields.
-    static string Postback(string html, params string[] fields)
+    internal static string Postback(string html, params string[] fields)
     {
         string q = "";
         foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\""))

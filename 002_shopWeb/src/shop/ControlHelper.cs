@@ -118,9 +118,7 @@ namespace shop
                     valid = new ConfineValidator();
                     valid.ControlToValidate = "gc_" + Name;
                     valid.Text = "*";
-                    // Decimal fields are validated with the "Int" check, the same as Int32 and
-                    // Int64.
-                    valid.CheckType = String.Format("Int,{0},{1}", Area, Max);
+                    valid.CheckType = String.Format("Float,{0},{1}", Area, Max);
                     valid.ErrorMessage = String.Format("{0}输入错误", comment);
                     c.Controls.Add(ctl);
                     c.Controls.Add(valid);
@@ -146,9 +144,10 @@ namespace shop
                     c.Controls.Add(dl); ;
                     break;
                 default:
-                    // Unknown types get no control in the cell, so GetControlValue later finds
-                    // nothing and returns null.
+                    // Other types, such as System.Guid, get a plain text box.
                     ctl = new TextBox();
+                    ctl.ID = "gc_" + Name;
+                    c.Controls.Add(ctl);
                     break;
             }
 
