@@ -47,6 +47,7 @@ http {
 	uwsgi_temp_path $run/uwsgi; scgi_temp_path $run/scgi;
 	server {
 		listen 127.0.0.1:$port;
+		charset utf-8;
 		location /webctrl_client/ { alias $top/001_ComLanviLorWebControls/webctrl_client/; }
 		location / {
 			root $site;
