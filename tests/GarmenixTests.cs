@@ -1,5 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
+using System.Data.SqlClient;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -356,16 +357,19 @@ public class GarmenixTests
     [DllImport("__Internal")]
     static extern int mono_runtime_set_main_args(int argc, string[] argv);
 
-    // The shop model (tests/data) opened from a new folder, then Generate (F5), which makes the virtual directory anew.
-    static MainForm Generate(out string folder)
+    // The shop model (tests/data) opened from a new folder, named appName (its application and its database), then
+    // Generate (F5), which makes the virtual directory anew.
+    static MainForm Generate(string appName, out string folder)
     {
-        File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "webapps", "shop.webapp"));
+        File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "webapps", appName + ".webapp"));
         folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         Directory.CreateDirectory(folder);
         File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "shop.fenledex"), Path.Combine(folder, "shop.fenledex"));
         mono_runtime_set_main_args(1, new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Garmenix.exe") });
         MainForm f = Start();
         HandleWithFile(f, "menuItem2_Click", "openFileDialog1", Path.Combine(folder, "shop.fenledex"));
+        GarmenixXmlDocManager doc = (GarmenixXmlDocManager)Field(f, "doc");
+        doc.AppConfig.AppName = doc.DbConifg.DbName = appName;
         Handle(f, "menuItem11_Click");
         return f;
     }
@@ -378,11 +382,18 @@ public class GarmenixTests
         Assert.False(results.Errors.HasErrors, string.Join("\n", results.Errors.Cast<CompilerError>().Select(e => e.ToString())));
     }
 
+    // Generate renders System.Web's controls, and System.Web takes over the configuration of its domain: Generate runs
+    // where the web controls' pages run, and the other tests keep reading App.config.
     [Fact]
     public void GenerateWritesTheProjectBesideTheModelAndItsCodeCompiles()
     {
+        WebControlsTests.InWeb(GenerateAndCompile);
+    }
+
+    static void GenerateAndCompile()
+    {
         string dir;
-        using (Generate(out dir)) { }
+        using (Generate("shop", out dir)) { }
         string[] files = { "Unity/Enums.cs", "Unity/PersisterHelper.cs", "Unity/AssemblyInfo.cs", "Unity/shop.csproj", "Data/shop.sql",
             "web/ControlHelper.cs", "web/ManageMenu.htm", "web/index.htm", "web/leftMenu.htm", "web/css/main.css", "web/AssemblyInfo.cs",
             "web/shop.web.csproj", "web/shop.web.csproj.webinfo", "shop.sln", "项目文档/类图.jpg", "项目文档/数据库表结构.doc" };
@@ -405,5 +416,30 @@ public class GarmenixTests
         Compile(Path.Combine(dir, "web", "bin", "shop.web.dll"), "/codepage:936", Directory.GetFiles(Path.Combine(dir, "web"), "*.cs"),
             "System.dll", "System.Data.dll", "System.Drawing.dll", "System.Web.dll", dll + "FENLEDEX.Persister.dll",
             dll + "Com.LanviLor.WebControls.dll", Path.Combine(dir, "web", "bin", "shop.dll"));
+    }
+
+    // Import runs the SQL view's script, which Generate fills, at 127.0.0.1: the tests' stand-in (test.sh), where a new
+    // name keeps the database apart from the shop's.
+    [Fact]
+    public void ImportMakesTheModelsDatabaseWithItsTablesAndForeignKeys()
+    {
+        WebControlsTests.InWeb(GenerateAndImport);
+    }
+
+    static void GenerateAndImport()
+    {
+        string name = "shop" + Guid.NewGuid().ToString("n").Substring(0, 8), dir;
+        using (MainForm f = Generate(name, out dir))
+            HandleWithDialog(f, "menuItem19_Click", d => { throw new Exception("Import showed a message"); });
+        using (SqlConnection connection = new SqlConnection("server=127.0.0.1;database=" + name + ";user id=sa;password="))
+        {
+            connection.Open();
+            foreach (string table in ShopClasses)
+                Assert.Equal(0, new SqlCommand("select count(*) from [" + table + "]", connection).ExecuteScalar());
+            SqlCommand insert = new SqlCommand("insert into [Goods]([ID], [BrandID]) values(@ID, @BrandID)", connection);
+            insert.Parameters.AddWithValue("@ID", Guid.NewGuid());
+            insert.Parameters.AddWithValue("@BrandID", Guid.NewGuid());
+            Assert.Contains("FK_Goods_BrandID_Brand", Assert.Throws<SqlException>(() => insert.ExecuteNonQuery()).Message);
+        }
     }
 }
