@@ -15,5 +15,5 @@ until grep -q http: "$data/log"; do
 	kill -0 $site 2>/dev/null || { cat "$data/log"; exit 1; }
 	sleep 0.2
 done
-# Garmenix's tests show real forms: they run on a virtual X display.
-xvfb-run -a dotnet test shop.slnx --no-build
+# Garmenix's tests show real forms: they run on a virtual X display, with MONO_IOMAP=all as Garmenix runs (README).
+MONO_IOMAP=all xvfb-run -a dotnet test shop.slnx --no-build
