@@ -16,4 +16,5 @@ until grep -q http: "$data/log"; do
 	sleep 0.2
 done
 # Garmenix's tests show real forms: they run on a virtual X display, with MONO_IOMAP=all as Garmenix runs (README).
-MONO_IOMAP=all xvfb-run -a dotnet test shop.slnx --no-build
+# Their temporary files go into the data folder, which goes with them.
+TMPDIR=$data MONO_IOMAP=all xvfb-run -a dotnet test shop.slnx --no-build
