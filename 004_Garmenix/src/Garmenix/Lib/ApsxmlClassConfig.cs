@@ -7,29 +7,17 @@ namespace Garmenix.Lib
 	/// <summary>
 	/// 类配置：Class 元素(Name, Comment)，其下的 Property 元素是它的属性。
 	/// </summary>
-	public class ApsxmlClassConfig
+	public class ApsxmlClassConfig : GarmenixXmlNamedConfig
 	{
-		public XmlElement Node;
 		public GarmenixXmlAppConfig AppConfig;
 		public GarmenixXmlPropertyConfigCollection GarmenixXmlPropertyConfigs = new GarmenixXmlPropertyConfigCollection();
 
-		public ApsxmlClassConfig(XmlElement node, GarmenixXmlAppConfig appConfig)
+		public ApsxmlClassConfig(XmlElement node, GarmenixXmlAppConfig appConfig) : base(node)
 		{
-			Node = node;
 			AppConfig = appConfig;
 			foreach (XmlNode n in node.ChildNodes)
 				if (n.Name == "Property")
 					GarmenixXmlPropertyConfigs.Add(new GarmenixXmlPropertyConfig((XmlElement)n));
-		}
-		public string Name
-		{
-			get { return Node.GetAttribute("Name"); }
-			set { Node.SetAttribute("Name", value); }
-		}
-		public string Comment
-		{
-			get { return Node.GetAttribute("Comment"); }
-			set { Node.SetAttribute("Comment", value); }
 		}
 
 		//添加属性，默认为 System.String, nvarchar(50)
@@ -60,23 +48,10 @@ namespace Garmenix.Lib
 	/// System.Double、System.DateTime、System.Boolean、System.Guid、System.Enum 或 System.Class；
 	/// System.Enum 和 System.Class 的 Area 是枚举名或类名，其它类型的 Area 是下限；DbType 是 SQL Server 列类型。
 	/// </summary>
-	public class GarmenixXmlPropertyConfig
+	public class GarmenixXmlPropertyConfig : GarmenixXmlNamedConfig
 	{
-		public XmlElement Node;
-
-		public GarmenixXmlPropertyConfig(XmlElement node)
+		public GarmenixXmlPropertyConfig(XmlElement node) : base(node)
 		{
-			Node = node;
-		}
-		public string Name
-		{
-			get { return Node.GetAttribute("Name"); }
-			set { Node.SetAttribute("Name", value); }
-		}
-		public string Comment
-		{
-			get { return Node.GetAttribute("Comment"); }
-			set { Node.SetAttribute("Comment", value); }
 		}
 		public string PropertyType
 		{
@@ -97,6 +72,27 @@ namespace Garmenix.Lib
 		{
 			get { return Node.GetAttribute("Max"); }
 			set { Node.SetAttribute("Max", value); }
+		}
+	}
+
+	//有 Name 和 Comment 的模型元素：类、属性、枚举和枚举成员
+	public class GarmenixXmlNamedConfig
+	{
+		public XmlElement Node;
+
+		public GarmenixXmlNamedConfig(XmlElement node)
+		{
+			Node = node;
+		}
+		public string Name
+		{
+			get { return Node.GetAttribute("Name"); }
+			set { Node.SetAttribute("Name", value); }
+		}
+		public string Comment
+		{
+			get { return Node.GetAttribute("Comment"); }
+			set { Node.SetAttribute("Comment", value); }
 		}
 	}
 

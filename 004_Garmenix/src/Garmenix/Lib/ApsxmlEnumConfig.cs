@@ -6,27 +6,15 @@ namespace Garmenix.Lib
 	/// <summary>
 	/// 枚举配置：Enum 元素(Name, Comment)，其下的 Member 元素是它的成员。
 	/// </summary>
-	public class ApsxmlEnumConfig
+	public class ApsxmlEnumConfig : GarmenixXmlNamedConfig
 	{
-		public XmlElement Node;
 		public GarmenixXmlEnumMemberConfigCollection GarmenixXmlEnumMemberConfigs = new GarmenixXmlEnumMemberConfigCollection();
 
-		public ApsxmlEnumConfig(XmlElement node)
+		public ApsxmlEnumConfig(XmlElement node) : base(node)
 		{
-			Node = node;
 			foreach (XmlNode n in node.ChildNodes)
 				if (n.Name == "Member")
 					GarmenixXmlEnumMemberConfigs.Add(new GarmenixXmlEnumMemberConfig((XmlElement)n));
-		}
-		public string Name
-		{
-			get { return Node.GetAttribute("Name"); }
-			set { Node.SetAttribute("Name", value); }
-		}
-		public string Comment
-		{
-			get { return Node.GetAttribute("Comment"); }
-			set { Node.SetAttribute("Comment", value); }
 		}
 
 		//添加成员，值为成员的序号
@@ -50,23 +38,10 @@ namespace Garmenix.Lib
 	}
 
 	//枚举成员配置：Member 元素
-	public class GarmenixXmlEnumMemberConfig
+	public class GarmenixXmlEnumMemberConfig : GarmenixXmlNamedConfig
 	{
-		public XmlElement Node;
-
-		public GarmenixXmlEnumMemberConfig(XmlElement node)
+		public GarmenixXmlEnumMemberConfig(XmlElement node) : base(node)
 		{
-			Node = node;
-		}
-		public string Name
-		{
-			get { return Node.GetAttribute("Name"); }
-			set { Node.SetAttribute("Name", value); }
-		}
-		public string Comment
-		{
-			get { return Node.GetAttribute("Comment"); }
-			set { Node.SetAttribute("Comment", value); }
 		}
 		public string Value
 		{
