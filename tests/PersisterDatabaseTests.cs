@@ -126,6 +126,8 @@ public class PersisterDatabaseTests
         Assert.Equal(new[] { "a" }, names(new QueryQua("Address").NotNull()));
         Assert.Equal(new[] { "b", "a" }, names((new QueryQua("Sex") == 0) | new QueryQua("Address").IsNull()));
         Assert.Equal(new string[0], names(!((new QueryQua("Sex") == 0) | new QueryQua("Address").IsNull())));
+        Assert.Equal(new[] { "a" }, names(!(new QueryQua("Sex") == 1)));
+        Assert.Equal(new[] { "a" }, names(!new QueryQua("Address").IsNull()));
 
         ObjectQuery depts = new ObjectQuery(typeof(Dept));
         depts.Expreesion = new QueryQua("Name") == dept.Name;
@@ -134,6 +136,7 @@ public class PersisterDatabaseTests
         ObjectQuery none = new ObjectQuery(typeof(Dept));
         none.Expreesion = new QueryQua("Name") == "none-" + Run;
         Assert.Equal(new string[0], names(new QueryQua("").ExistsQuery(none)));
+        Assert.Equal(new string[0], names(!new QueryQua("DeptID").InQuery(depts, "ID")));
 
         ObjectQuery single = new ObjectQuery(typeof(User));
         single.Expreesion = new QueryQua("Name") == "oq-a-" + Run;
@@ -161,6 +164,20 @@ public class PersisterDatabaseTests
         Session session = SessionFactory.Instance.OpenSession();
         Assert.False(session.Exists(typeof(Brand), gone.ID));
         Assert.True(session.Exists(typeof(Brand), kept.ID));
+    }
+
+    [Fact]
+    public void MoreTransactionSessionsThanThePoolHoldsAllEnd()
+    {
+        for (int i = 0; i < 110; i++)
+        {
+            Session session = SessionFactory.Instance.OpenSession();
+            session.BeginTransaction();
+            session.Exists(typeof(Brand), Guid.NewGuid());
+            if (i % 2 == 0) session.CommitTransaction();
+            else session.RollBackTransaction();
+            session.Close();
+        }
     }
 
     [Fact]

@@ -44,5 +44,8 @@ public class ShopManagerTests
         Assert.Equal(user.ID, ((User)users.Find(pql)[0]).ID);
         orders.Delete(order);
         Assert.Null(orders.GetByID(order.ID));
+
+        Assert.Equal(1, PersisterHelper.BaseManager.ExecSql("update [Goods] set Price = Price + 1 where Name = '" + goods.Name + "'"));
+        Assert.Equal(13, new GoodsManager().GetByID(goods.ID).Price);
     }
 }

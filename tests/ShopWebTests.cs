@@ -31,15 +31,16 @@ public class ShopWebTests
             return r.ReadToEnd();
     }
 
-    // Posts the page back: its hidden fields, then the given name and value pairs.
+    // Posts the page back: its hidden fields, then the given name and value pairs. HttpUtility is not used here: on
+    // Mono, System.Web's configuration then takes over this domain's, and App.config's settings read as null.
     static string Post(string page, string html, params string[] fields)
     {
         StringBuilder form = new StringBuilder();
         foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
             if (m.Groups[1].Value != "__EVENTTARGET")
-                form.Append("&" + m.Groups[1].Value + "=" + HttpUtility.UrlEncode(m.Groups[2].Value));
+                form.Append("&" + m.Groups[1].Value + "=" + Uri.EscapeDataString(m.Groups[2].Value));
         for (int i = 0; i < fields.Length; i += 2)
-            form.Append("&" + HttpUtility.UrlEncode(fields[i]) + "=" + HttpUtility.UrlEncode(fields[i + 1]));
+            form.Append("&" + Uri.EscapeDataString(fields[i]) + "=" + Uri.EscapeDataString(fields[i + 1]));
         return Send(page, form.ToString(1, form.Length - 1));
     }
 

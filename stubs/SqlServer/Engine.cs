@@ -116,6 +116,7 @@ sealed class Session(Server server, TokenWriter output) : IDisposable
     string database, loginDatabase;
     SqliteConnection connection;
     SqliteTransaction transaction;
+    bool inTransaction;
     long transactionId;
 
     public void Use(string name, bool login)
@@ -125,6 +126,7 @@ sealed class Session(Server server, TokenWriter output) : IDisposable
                 : new SqlError(911, $"Database '{name}' does not exist. Make sure that the name is entered correctly.");
         transaction?.Dispose();
         transaction = null;
+        inTransaction = false;
         connection?.Dispose();
         connection = server.Open(name);
         Output.EnvChange(1, name, database ?? "");
@@ -160,23 +162,28 @@ sealed class Session(Server server, TokenWriter output) : IDisposable
     {
         if (request == 5)
         {
-            transaction = connection.BeginTransaction();
+            inTransaction = true;
             Output.EnvChange(8, BitConverter.GetBytes(++transactionId), []);
         }
         else if (request is 7 or 8)
         {
-            if (transaction == null)
+            if (!inTransaction)
                 throw new SqlError(3902, "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.");
-            if (request == 7) transaction.Commit();
-            else transaction.Rollback();
-            transaction.Dispose();
+            if (request == 7) transaction?.Commit();
+            else transaction?.Rollback();
+            transaction?.Dispose();
             transaction = null;
+            inTransaction = false;
             Output.EnvChange((byte)(request == 7 ? 9 : 10), [], BitConverter.GetBytes(transactionId));
         }
         else
             throw new SqlError(50000, $"The stand-in takes no transaction manager request of type {request}.");
         Output.Done(0xFD, 0, 0, -1);
     });
+
+    // SQL Server's BEGIN TRANSACTION locks nothing, so the SQLite transaction, with its write lock, begins at the first
+    // statement; another connection's writes then wait for it to end.
+    SqliteTransaction Current() => transaction ??= inTransaction ? connection.BeginTransaction() : null;
 
     // Runs a request's work; an error reaches the client as a SQL Server error after the results before it.
     bool Try(byte token, Action work)
@@ -224,7 +231,7 @@ sealed class Session(Server server, TokenWriter output) : IDisposable
     long Sqlite(string text, IEnumerable<(string name, object value)> parameters, byte token)
     {
         using var command = connection.CreateCommand();
-        command.Transaction = transaction;
+        command.Transaction = Current();
         command.CommandText = text;
         foreach (var (name, value) in parameters)
             command.Parameters.AddWithValue(name, ToSqlite(value));
@@ -279,7 +286,7 @@ sealed class Session(Server server, TokenWriter output) : IDisposable
     (string parameters, string body)? Find(string procedure)
     {
         using var command = connection.CreateCommand();
-        command.Transaction = transaction;
+        command.Transaction = Current();
         command.CommandText = "select parameters, body from [__Procedures] where name = @name";
         command.Parameters.AddWithValue("@name", procedure);
         using var reader = command.ExecuteReader();

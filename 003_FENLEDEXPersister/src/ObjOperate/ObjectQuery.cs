@@ -195,9 +195,17 @@ namespace FENLEDEX.Persister.ObjOperate
 		}
 		
 		/// <summary>
-		/// This may append to Paralist, so GetSqlString must have reset it first.
+		/// A condition with IsNot set is written "Not (…)", as GetGroupSqlString writes a group.
 		/// </summary>
 		private string GetCompareStr(QueryQua q)
+		{
+			string str = GetCompareOnlyStr(q);
+			return q.IsNot ? "Not (" + str + ")" : str;
+		}
+		/// <summary>
+		/// This may append to Paralist, so GetSqlString must have reset it first.
+		/// </summary>
+		private string GetCompareOnlyStr(QueryQua q)
 		{
 			ObjectQuery destOq = q.Dest as ObjectQuery;
 			// IsNull and NotNull take no operand and bind no parameter.

@@ -141,8 +141,8 @@ namespace FENLEDEX.Persister.ObjOperate
 		}
 
 		/// <summary>
-		/// This sets IsNot on x itself, but GetCompareStr never reads IsNot, so it does not change
-		/// the SQL produced.
+		/// This sets IsNot on x itself and hands x back; GetCompareStr then writes the condition as
+		/// "Not (…)".
 		/// </summary>
 		public static QueryQua operator !(QueryQua x)
 		{

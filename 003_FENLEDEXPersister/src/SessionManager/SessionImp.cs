@@ -16,6 +16,8 @@ namespace FENLEDEX.Persister.SessionManager
 		/// operation except ExecuteForDataSet and ExecuteNonQuery runs on the transaction.
 		/// </summary>
 		private IDbTransaction tx;
+		// The connection GetDbTransaction opened for tx; the transaction forgets it once it ends.
+		private IDbConnection txConnection;
 
 		#region Session 成员
 
@@ -243,10 +245,12 @@ namespace FENLEDEX.Persister.SessionManager
 
 		public override void Close()
 		{
-			// Close disposes the transaction but does not commit it, and afterwards the session
-			// works without a transaction.
+			// Close disposes the transaction but does not commit it, closes the connection it was
+			// opened on, and afterwards the session works without a transaction.
 			if(tx!=null)
 				tx.Dispose();
+			if(txConnection!=null)
+				txConnection.Close();
 			tx = null;
 		}
 
@@ -254,6 +258,7 @@ namespace FENLEDEX.Persister.SessionManager
 		{
 			// Calling this again replaces tx without disposing the transaction it held before.
 			tx = DbOperate.Instance.GetDbTransaction();
+			txConnection = tx.Connection;
 		}
 
 		public override void CommitTransaction()
