@@ -57,6 +57,12 @@ public class PersisterDatabaseTests
         Assert.Equal(1, counter.ID);
         session.Insert(counter);
         Assert.Equal(2, session.GetNewId(typeof(Counter)));
+        // Two sessions that make ids before either inserts get two ids.
+        Counter first = (Counter)session.Create(typeof(Counter));
+        Counter second = (Counter)SessionFactory.Instance.OpenSession().Create(typeof(Counter));
+        session.Insert(first);
+        session.Insert(second);
+        Assert.NotEqual(first.ID, second.ID);
         session.Close();
     }
 
@@ -151,6 +157,8 @@ public class PersisterDatabaseTests
         Brand gone = new Brand { Name = "rollback-" + Run };
         rolledBack.Insert(gone);
         Assert.True(rolledBack.Exists(typeof(Brand), gone.ID));
+        Assert.Equal(1, rolledBack.ExecuteNonQuery("update [Brand] set Name = 'rolled-" + Run + "' where Name = 'rollback-" + Run + "'"));
+        Assert.Equal(1, rolledBack.ExecuteForDataSet("select ID from [Brand] where Name = 'rolled-" + Run + "'").Tables[0].Rows.Count);
         rolledBack.RollBackTransaction();
         rolledBack.Close();
 
@@ -159,11 +167,14 @@ public class PersisterDatabaseTests
         Brand kept = new Brand { Name = "commit-" + Run };
         committed.Insert(kept);
         committed.CommitTransaction();
+        Brand after = new Brand { Name = "after-" + Run };
+        committed.Insert(after);
         committed.Close();
 
         Session session = SessionFactory.Instance.OpenSession();
         Assert.False(session.Exists(typeof(Brand), gone.ID));
         Assert.True(session.Exists(typeof(Brand), kept.ID));
+        Assert.True(session.Exists(typeof(Brand), after.ID));
     }
 
     [Fact]

@@ -1,8 +1,11 @@
 using System;
 using System.Data;
+using System.Threading;
+using System.Threading.Tasks;
 using FENLEDEX.Persister.Attributes;
 using FENLEDEX.Persister.Data;
 using FENLEDEX.Persister.ObjOperate;
+using FENLEDEX.Persister.SessionManager;
 using shop.Entity;
 using Xunit;
 
@@ -32,6 +35,29 @@ public class PersisterStatementTests
         Assert.Contains("不包含关键属性", e.Message);
     }
 
+    // A key that takes a while to read, so that threads asking at once are all inside GetEOI together.
+    public class SlowKeyAttribute : KeyAttribute
+    {
+        public SlowKeyAttribute() : base(typeof(int)) { Thread.Sleep(200); }
+    }
+
+    [Class("Racer")]
+    public class Racer
+    {
+        [SlowKey] public int ID { get; set; }
+    }
+
+    [Fact]
+    public void ThreadsAskingAtOnceForAnUncachedTypeAllGetItsInfo()
+    {
+        ManualResetEvent go = new ManualResetEvent(false);
+        Task[] tasks = new Task[4];
+        for (int i = 0; i < tasks.Length; i++)
+            tasks[i] = Task.Factory.StartNew(() => { go.WaitOne(); SessionFactory.GetEOI(typeof(Racer)); }, TaskCreationOptions.LongRunning);
+        go.Set();
+        Task.WaitAll(tasks);
+    }
+
     [Fact]
     public void GetSqlStringJoinsConditionsGroupsAndSubQueries()
     {
@@ -56,6 +82,16 @@ public class PersisterStatementTests
         Assert.Equal(3, price.Value);
         Assert.Contains(price.ParameterName, sql);
         Assert.Equal("select " + marker + " from [Goods]", new ObjectQuery(typeof(Goods)).GetSqlString());
+
+        // An empty group adds neither its text nor its connector, at the top and inside a group.
+        ObjectQuery empty = new ObjectQuery(typeof(Goods));
+        empty.AddQueryQua(UintType.And, new QueryQua("Name").IsNull());
+        empty.AddQuaGroup(UintType.Or, new QuaGroup());
+        QuaGroup holding = new QuaGroup();
+        holding.AddQueryQua(new QueryQua("Price").IsNull());
+        holding.AddQuaGroup(UintType.Or, new QuaGroup());
+        empty.AddQuaGroup(UintType.And, holding);
+        Assert.Equal("select " + marker + " from [Goods] where Name Is Null  And (Price Is Null )", empty.GetSqlString());
     }
 
     [Fact]

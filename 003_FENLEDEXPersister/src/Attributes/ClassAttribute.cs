@@ -9,8 +9,7 @@ namespace FENLEDEX.Persister.Attributes
 	public class ClassAttribute : Attribute
 	{
 		/// <summary>
-		/// Empty means no table name was given; EntityObjInfo formats whatever is here into the
-		/// bracketed table slot of its statements.
+		/// Empty means no table name was given; EntityObjInfo then uses the class name.
 		/// </summary>
 		private string _TableName;
 		

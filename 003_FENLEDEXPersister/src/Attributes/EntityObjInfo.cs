@@ -82,7 +82,7 @@ namespace FENLEDEX.Persister.Attributes
 					// instead of building statements without a key.
 					if (Equals(keyAttr, null))
 					{
-						string s = String.Format("类型{0}不包含关键属性，不符合持久层规范！)",type.Namespace);
+						string s = String.Format("类型{0}不包含关键属性，不符合持久层规范！)",type.FullName);
 						throw new Exception(s);
 					}
 					return keyAttr;
@@ -110,6 +110,10 @@ namespace FENLEDEX.Persister.Attributes
 						if (!Equals(ca, null))
 							classAttr = ca;
 					}
+					// A class attribute without a table name takes the class name, as a key or
+					// property without a column name takes the property name.
+					if (classAttr != null && classAttr.TableName.Equals(""))
+						classAttr.TableName = type.Name;
 					return classAttr;
 				}
 			}

@@ -145,8 +145,8 @@ namespace FENLEDEX.Persister.Data
 		{
 			foreach (IDataParameter p in commandParameters)
 			{
-				//check for derived output value with no value assigned
-				if ((p.Direction == ParameterDirection.InputOutput) && (Equals(p.Value, null)))
+				//check for derived input or output value with no value assigned
+				if ((p.Direction == ParameterDirection.InputOutput || p.Direction == ParameterDirection.Input) && (Equals(p.Value, null)))
 					p.Value = DBNull.Value;
 				command.Parameters.Add(p);
 			}

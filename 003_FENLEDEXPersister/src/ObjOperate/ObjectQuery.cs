@@ -166,13 +166,14 @@ namespace FENLEDEX.Persister.ObjOperate
 				else if (_QuaGroups[i] is QuaGroup)
 				{
 					QuaGroup subGroup = _QuaGroups[i] as QuaGroup;
-					if (sb.Length > 0)
+					string groupStr = GetGroupSqlString(subGroup);
+					if (sb.Length > 0 && groupStr.Length > 0)
 					{
 						sb.Append(" ");
 						sb.Append(GetUintStr(subGroup.uintType));
 						sb.Append(" ");
 					}
-					sb.Append(GetGroupSqlString(subGroup));
+					sb.Append(groupStr);
 				}
 			}
 			// The [$type$] marker stands in for the column list; SessionImp.Find swaps it for the
@@ -272,17 +273,17 @@ namespace FENLEDEX.Persister.ObjOperate
 				else if (group.Groups[i] is QuaGroup)
 				{
 					QuaGroup subGroup = group.Groups[i] as QuaGroup;
-					if (sb.Length > 0)
+					string groupStr = GetGroupSqlString(subGroup);
+					if (sb.Length > 0 && groupStr.Length > 0)
 					{
 						sb.Append(" ");
 						sb.Append(GetUintStr(subGroup.uintType));
 						sb.Append(" ");
 					}
-					sb.Append(GetGroupSqlString(subGroup));
+					sb.Append(groupStr);
 				}
 			}
-			// An empty group produces nothing, and its connector is not written either, because
-			// the caller's sb stays empty.
+			// An empty group produces nothing, and the caller writes no connector for it.
 			if(sb.Length > 0)
 			{
 				sb.Insert(0,"(");

@@ -41,7 +41,7 @@ namespace FENLEDEX.Persister.SessionManager
 		{
 			string className = theClass.AssemblyQualifiedName;	
 
-			// Two threads can both miss here, and the second Add then throws on the duplicate key.
+			// Two threads can both miss here; the second one's entry then replaces the first one's.
 			EntityObjInfo eoi = (EntityObjInfo)EntityObjInfoCache[className];
 			if(eoi==null)
 			{
@@ -49,7 +49,7 @@ namespace FENLEDEX.Persister.SessionManager
 				// Init runs before the entry is added to the cache, so the cache only ever holds
 				// initialised objects.
 				eoi.Init();					
-				EntityObjInfoCache.Add(className,eoi);
+				EntityObjInfoCache[className] = eoi;
 				return eoi;
 				
 			}

@@ -13,11 +13,13 @@ namespace FENLEDEX.Persister.SessionManager
 	{
 		/// <summary>
 		/// When tx is null, every operation opens its own connection; when it is set, every
-		/// operation except ExecuteForDataSet and ExecuteNonQuery runs on the transaction.
+		/// operation runs on the transaction.
 		/// </summary>
 		private IDbTransaction tx;
 		// The connection GetDbTransaction opened for tx; the transaction forgets it once it ends.
 		private IDbConnection txConnection;
+		// The last id handed out for each table, so that two sessions never get the same one.
+		private static Hashtable lastIds = new Hashtable();
 
 		#region Session 成员
 
@@ -42,8 +44,16 @@ namespace FENLEDEX.Persister.SessionManager
 			else
 				maxi = DbOperate.Instance.ExecuteScalar(tx,CommandType.Text,queryStr);
 			// An empty table yields DBNull, so the first id becomes 1. Any non-null result is cast
-			// to int, so other numeric types throw.
-			return object.Equals(maxi,null)||System.DBNull.Value.Equals(maxi)?1:(int)maxi;
+			// to int, so other numeric types throw. An id handed out before, even if not inserted
+			// yet, is not handed out again.
+			int id = object.Equals(maxi,null)||System.DBNull.Value.Equals(maxi)?1:(int)maxi;
+			lock(lastIds)
+			{
+				if(lastIds[TableName] != null && (int)lastIds[TableName] >= id)
+					id = (int)lastIds[TableName] + 1;
+				lastIds[TableName] = id;
+			}
+			return id;
 		}
 
 		public override bool Exists(System.Type theClass, object ID)
@@ -109,10 +119,10 @@ namespace FENLEDEX.Persister.SessionManager
 		{
 
 			// The query must hold the [$assembly-qualified type name$] marker. IndexOf gives -1
-			// when it is missing, and end <= start covers that case.
+			// when it is missing; start <= 0 and end <= start cover that case.
 			int start = queryString.IndexOf("[$");
 			int end = queryString.IndexOf("$]");
-			if(start == 0 || end == 0 || end<= start)
+			if(start <= 0 || end == 0 || end<= start)
 				throw new System.Exception("查询语句不符合PQL规范：语句不包含[$$]标志！");
 			string strReplaceKey = queryString.Substring(start,end-start+2);
 			// This strips the two-character "[$" and "$]" delimiters, leaving only the type name.
@@ -211,9 +221,9 @@ namespace FENLEDEX.Persister.SessionManager
 			EntityObjInfo eoi = SessionFactory.GetEOI(oData.GetType());
 			ArrayList values = new ArrayList();
 			object keyValue = eoi.KeyAttr.PropertyInfo.GetValue(oData,null);
-			// A null key or Guid.Empty is replaced by a newly generated id, which is also written
-			// back onto the object.
-			if(keyValue==null||System.Guid.Empty.Equals(keyValue))
+			// A null key, Guid.Empty or an int key of 0 is replaced by a newly generated id, which
+			// is also written back onto the object.
+			if(keyValue==null||System.Guid.Empty.Equals(keyValue)||0.Equals(keyValue))
 			{
 				keyValue = GetNewId(oData.GetType());
 				eoi.KeyAttr.PropertyInfo.SetValue(oData,keyValue,null);
@@ -235,12 +245,16 @@ namespace FENLEDEX.Persister.SessionManager
 
 		public override DataSet ExecuteForDataSet(string queryString)
 		{
-			return DbOperate.Instance.ExecuteDataset(DbOperate.Instance.StrCon,CommandType.Text,queryString);
+			if(tx==null)
+				return DbOperate.Instance.ExecuteDataset(DbOperate.Instance.StrCon,CommandType.Text,queryString);
+			return DbOperate.Instance.ExecuteDataset(tx,CommandType.Text,queryString);
 		}
 
 		public override int ExecuteNonQuery(string queryString)
 		{
-			return DbOperate.Instance.ExecuteNonQuery(DbOperate.Instance.StrCon,CommandType.Text,queryString);
+			if(tx==null)
+				return DbOperate.Instance.ExecuteNonQuery(DbOperate.Instance.StrCon,CommandType.Text,queryString);
+			return DbOperate.Instance.ExecuteNonQuery(tx,CommandType.Text,queryString);
 		}
 
 		public override void Close()
@@ -256,21 +270,29 @@ namespace FENLEDEX.Persister.SessionManager
 
 		public override void BeginTransaction()
 		{
-			// Calling this again replaces tx without disposing the transaction it held before.
+			// Calling this again first disposes the transaction it held before, as Close does.
+			Close();
 			tx = DbOperate.Instance.GetDbTransaction();
 			txConnection = tx.Connection;
 		}
 
 		public override void CommitTransaction()
 		{
+			// Once committed the transaction has ended: the session goes on without it, as after Close.
 			if(tx!=null)
+			{
 				tx.Commit();
+				Close();
+			}
 		}
 
 		public override void RollBackTransaction()
 		{
 			if(tx!=null)
+			{
 				tx.Rollback();
+				Close();
+			}
 		}
 
 		#endregion
