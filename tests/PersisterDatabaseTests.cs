@@ -10,6 +10,7 @@ using shop.Entity;
 using Xunit;
 
 // The persister's jobs against the database that ConnStrBase names (the SQL Server stand-in that ./test.sh starts).
+[Collection("shop database")]
 public class PersisterDatabaseTests
 {
     [Class("Counter")]

@@ -6,6 +6,7 @@ using shop.Logic;
 using Xunit;
 
 // The shop's managers on the shop's tables (002_shopWeb/shop.sql), through the SQL Server stand-in.
+[Collection("shop database")]
 public class ShopManagerTests
 {
     [Fact]

@@ -1,15 +1,20 @@
 using System;
+using System.Data;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.UI.WebControls;
+using FENLEDEX.Persister.Data;
+using PersisterHelper;
 using shop;
 using Xunit;
 
 // The shop's pages over HTTP on the site that ./test.sh starts (start-shop.sh), posted as a browser
 // posts them: the page's hidden fields, the control's __EVENTTARGET and the form's fields.
+[Collection("shop database")]
 public class ShopWebTests
 {
     const string Site = "http://127.0.0.1:8080/";
@@ -115,6 +120,48 @@ public class ShopWebTests
         Assert.Contains(">全部商品</a>", Row(Send("GoodsSortList.aspx", null), id));
         Assert.Contains("<td>sort2-" + Run + "</td>", Row(Edit("GoodsSort", id, "gc_Name", "sort2-" + Run, "gc_Parent", RootSort), id));
         Assert.Null(Row(Delete("GoodsSort", id), id));
+    }
+
+    // The first department and goods sort, added while none is there, are their own parent, as the schema's roots are;
+    // one whose parent is null opens for Edit. The tables that refer to them are emptied too, and all is put back.
+    [Fact]
+    public void FirstDeptAndGoodsSortAreTheirOwnParentAndOneWithoutParentOpens()
+    {
+        string[] tables = { "OrderForm", "Goods", "User", "GoodsSort", "Dept" };
+        DataTable[] saved = Array.ConvertAll(tables, t => BaseManager.ExecuteSelectSQL("select * from [" + t + "]").Tables[0]);
+        DbOperate db = DbOperate.Instance;
+        Action empty = () =>
+        {
+            foreach (string t in tables)
+            {
+                if (t == "GoodsSort" || t == "Dept") BaseManager.ExecSql("update [" + t + "] set ParentID = null");
+                BaseManager.ExecSql("delete [" + t + "]");
+            }
+        };
+        empty();
+        try
+        {
+            foreach (string entity in new[] { "Dept", "GoodsSort" })
+            {
+                string id = Add(entity, "first-" + Run);
+                Assert.Contains(">first-" + Run + "</a>", Row(Send(entity + "List.aspx", null), id));
+                Guid top = Guid.NewGuid();
+                db.ExecuteNonQuery(db.StrCon, CommandType.Text, "insert into [" + entity + "](ID, Name) values(@ID, @Name)",
+                    db.FormatParameter("ID", top), db.FormatParameter("Name", "top-" + Run));
+                Assert.Contains("value=\"top-" + Run + "\"", Send(entity + "Edit.aspx?Action=Edit&ID=" + top, null));
+            }
+        }
+        finally
+        {
+            empty();
+            for (int i = tables.Length - 1; i >= 0; i--)
+                foreach (DataRow row in saved[i].Rows)
+                {
+                    string[] columns = Array.ConvertAll(row.Table.Columns.Cast<DataColumn>().ToArray(), c => c.ColumnName);
+                    db.ExecuteNonQuery(db.StrCon, CommandType.Text, "insert into [" + tables[i] + "](" + string.Join(",", columns) + ") values(@" + string.Join(",@", columns) + ")",
+                        Array.ConvertAll(columns, c => db.FormatParameter(c, row[c])));
+                }
+        }
     }
 
     static string[] User(string name, string sex)

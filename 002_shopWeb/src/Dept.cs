@@ -82,8 +82,10 @@ namespace shop.Web
             if (this.Action != "Edit") return;
             Dept obj = new DeptManager().GetByID(objectID);
             ControlHelper.SetControlValue(plList, "Name", obj.Name, "System.String", "");
-            // Reads Parent.ID directly, so a department that has a null Parent throws here.
-            ControlHelper.SetControlValue(plList, "Parent", obj.Parent.ID, "System.Class", "Dept");
+            // A department without a parent leaves the drop-down at its first item.
+            Dept parent = obj.Parent;
+            if (parent != null)
+                ControlHelper.SetControlValue(plList, "Parent", parent.ID, "System.Class", "Dept");
         }
 
         private void btnCancel_Click(object sender, System.EventArgs e)
@@ -92,8 +94,8 @@ namespace shop.Web
         }
 
         /// <summary>
-        /// The parent is always taken from the drop-down's selected item. An empty department list
-        /// leaves no selected item, and reading it fails.
+        /// The parent is taken from the drop-down's selected item. An empty department list leaves
+        /// no selected item, and the first department is its own parent, as the root one is.
         /// </summary>
         private void btnConfirm_Click(object sender, System.EventArgs e)
         {
@@ -102,7 +104,13 @@ namespace shop.Web
             {
                 Dept obj = new Dept();
                 obj.Name = (string)ControlHelper.GetControlValue(plList, "Name", "System.String", "");
-                obj.Parent = (Dept)ControlHelper.GetControlValue(plList, "Parent", "System.Class", "Dept");
+                Dept parent = (Dept)ControlHelper.GetControlValue(plList, "Parent", "System.Class", "Dept");
+                if (parent == null)
+                {
+                    obj.ID = Guid.NewGuid();
+                    parent = obj;
+                }
+                obj.Parent = parent;
                 bm.Add(obj);
             }
             else

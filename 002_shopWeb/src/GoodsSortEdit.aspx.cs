@@ -105,8 +105,10 @@ namespace shop.Web
 			GoodsSortManager logic = new GoodsSortManager();
 			GoodsSort objectInfo = logic.GetByID(objectID);
 			ControlHelper.SetControlValue(plList, "Name", objectInfo.Name, "System.String", "");
-			// Parent is dereferenced, so a category with no parent throws here.
-			ControlHelper.SetControlValue(plList, "Parent", objectInfo.Parent.ID, "System.Class", "GoodsSort");
+			// A category without a parent leaves the drop-down at its first item.
+			GoodsSort parent = objectInfo.Parent;
+			if (parent != null)
+				ControlHelper.SetControlValue(plList, "Parent", parent.ID, "System.Class", "GoodsSort");
 		}
 
 		#endregion
@@ -128,7 +130,15 @@ namespace shop.Web
 				// 从控件获取值，创建一个对象
 				GoodsSort objectInfo = new GoodsSort();
 				objectInfo.Name = (string)ControlHelper.GetControlValue(plList, "Name", "System.String", "");
-				objectInfo.Parent = (GoodsSort)ControlHelper.GetControlValue(plList, "Parent", "System.Class", "GoodsSort");
+				// An empty category list leaves no selected item: the first category is its own
+				// parent, as the root one is.
+				GoodsSort parent = (GoodsSort)ControlHelper.GetControlValue(plList, "Parent", "System.Class", "GoodsSort");
+				if (parent == null)
+				{
+					objectInfo.ID = Guid.NewGuid();
+					parent = objectInfo;
+				}
+				objectInfo.Parent = parent;
 				logic.Add(objectInfo);
 			}
 			else

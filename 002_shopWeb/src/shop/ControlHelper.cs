@@ -231,7 +231,8 @@ namespace shop
                     return int.Parse(drpDown.SelectedItem.Value);
                 case "System.Class":
                     drpDown = (DropDownList)ParentControl.FindControl("gc_" + Name);
-                    if (drpDown == null) return null;
+                    // An empty list has no selected item, and so no value.
+                    if (drpDown == null || drpDown.SelectedItem == null) return null;
                     string classForYear = typeof(BaseManager).AssemblyQualifiedName;
                     classForYear = classForYear.Replace("PersisterHelper.BaseManager", "shop.Logic." + Area + "Manager");
                     IBaseManager bm = (IBaseManager)Activator.CreateInstance(Type.GetType(classForYear));
