@@ -150,10 +150,26 @@ public class WebControlsTests
             CancelButton notValidating = new CancelButton();
             notValidating.ID = "notValidating";
             notValidating.CausesValidation = false;
+            validator.CheckType = "Int,,";
             string page = Run(new TestPage(box, validator, validating, notValidating), null);
-            string guard = "javascript:if(typeof(Page_ClientValidate) == &#39;function&#39;)if(Page_ClientValidate())__doPostBack(&#39;";
+            string guard = "javascript:if(typeof(Page_ClientValidate) != &#39;function&#39; || Page_ClientValidate())__doPostBack(&#39;";
             Assert.Contains(guard + "validating&#39;", page);
             Assert.Contains("onclick=\"javascript:__doPostBack(&#39;notValidating&#39;", page);
+
+            // A post that the client script did not check is validated on the server before Click.
+            bool? valid = null;
+            Action<string> post = value =>
+            {
+                TextBox posted = new TextBox { ID = "box" };
+                AddButton button = new AddButton { ID = "validating" };
+                button.Click += delegate { valid = button.Page.IsValid; };
+                TestPage again = new TestPage(posted, new ConfineValidator { ControlToValidate = "box", CheckType = "Int,," }, button);
+                Run(again, Postback(page, "box", value).Replace("__EVENTTARGET=", "__EVENTTARGET=validating"));
+            };
+            post("abc");
+            Assert.False(valid);
+            post("12");
+            Assert.True(valid);
         });
     }
 
@@ -208,6 +224,8 @@ public class WebControlsTests
 
             string last = Run(new GridPage(2, 1), null);
             rows = Rows(last);
+            Assert.Contains("Images/DataGrid/Edit.gif", rows[2]);
+            Assert.DoesNotContain("Images/DataGrid/Update.gif", rows[2]);
             Assert.Contains("Images/DataGrid/Update.gif", rows[3]);
             Assert.Contains("Images/DataGrid/Cancel.gif", rows[3]);
             Assert.DoesNotContain("Images/DataGrid/Edit.gif", rows[3]);
@@ -268,6 +286,16 @@ public class WebControlsTests
             Assert.Contains("name=\"date_TimeValue\"", html);
             Assert.Contains("value=\"2024-3-5\"", html);
             Assert.Contains("/webctrl_client/1_1/images/calendar.gif", html);
+
+            // A page that handles DateChanged gets it from the postback that picking a date makes.
+            int changes = 0;
+            date = new DateTimeControl();
+            date.ID = "date";
+            date.DateChanged += delegate { changes++; };
+            html = Run(new TestPage(date), null);
+            Assert.Contains("onchange=\"__doPostBack('date','')\"", html);
+            Run(new TestPage(date), Postback(html, "date_TimeValue", "2024-3-6").Replace("__EVENTTARGET=", "__EVENTTARGET=date"));
+            Assert.Equal(1, changes);
         });
     }
 

@@ -41,7 +41,7 @@ void Button_Click(object sender, EventArgs e)
 </head>
 <body>
 <form runat="server">
-<p>DateTimeControl: <wc:DateTimeControl id="Date" runat="server" /></p>
+<p>DateTimeControl: <wc:DateTimeControl id="Date" runat="server" OnDateChanged="Button_Click" /></p>
 <p>HtmlEditor: <wc:HtmlEditor id="Editor" runat="server" Value="<b>Hello</b>" Width="300px" Height="60px" BorderWidth="1px" /></p>
 <p>
 <wc:CloseButton id="Close" runat="server" OnClick="Button_Click" />

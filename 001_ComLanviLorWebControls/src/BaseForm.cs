@@ -75,7 +75,7 @@ namespace Com.LanviLor.WebControls
 		public void Alert(string msg)
 		{
 			string AlterScript="<script language=javascript>window.alert(\"{0}\");\n</script>";
-			AlterScript=string.Format(AlterScript,msg.Replace("\"","'"));
+			AlterScript=string.Format(AlterScript,FormatString(msg));
 			Response.Write(AlterScript);
 		}
 

@@ -15,7 +15,7 @@ namespace Com.LanviLor.WebControls
 		DefaultEvent("DateChanged"),
 		DefaultProperty("Text")
 	]
-	public class DateTimeControl : WebControl
+	public class DateTimeControl : WebControl, IPostBackEventHandler
 	{
 		private static readonly object ChangedEvent=new object();
 
@@ -89,6 +89,9 @@ namespace Com.LanviLor.WebControls
 			writer.WriteAttribute("align","absMiddle");
 			writer.WriteAttribute("style","border-style:Groove;height:18px;width:100px");
 			writer.WriteAttribute("value",timeValue);
+			// A page that handles DateChanged posts back through this control when a date is picked.
+			if(Events[ChangedEvent]!=null)
+			  writer.WriteAttribute("onchange",Page.GetPostBackEventReference(this));
 			writer.Write('>');
 			writer.WriteBeginTag("Img");
 			writer.WriteAttribute("onclick","DateTimecalendar(document.all."+ClientID+"_TimeValue);");

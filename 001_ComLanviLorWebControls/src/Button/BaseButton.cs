@@ -70,6 +70,10 @@ namespace Com.LanviLor.WebControls.Button
 
 		public void RaisePostBackEvent(string eventArgument)
 		{
+			// The page is validated on the server too, as ASP.NET's own buttons do, so Click can read
+			// Page.IsValid.
+			if (CausesValidation)
+				Page.Validate();
 			OnClick(new System.EventArgs());
 		}
 
@@ -82,9 +86,9 @@ namespace Com.LanviLor.WebControls.Button
 			base.AddAttributesToRender(writer);
 			String href="javascript:";
 			// The typeof test keeps the click working when the validation script is not on the
-			// page.
+			// page: the postback then runs without client validation.
 			if (Page.Validators.Count > 0 && CausesValidation)
-				href+="if(typeof(Page_ClientValidate) == 'function')"+"if(Page_ClientValidate())";
+				href+="if(typeof(Page_ClientValidate) != 'function' || Page_ClientValidate())";
 
 			href+=Page.GetPostBackEventReference(this);
 			writer.AddAttribute(HtmlTextWriterAttribute.Onclick,href); 

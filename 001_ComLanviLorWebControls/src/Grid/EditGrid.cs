@@ -286,9 +286,9 @@ namespace Com.LanviLor.WebControls.Grid
 				Label lbl_space = new Label();
 				lbl_space.Text = "&nbsp;&nbsp;";
 
-				// While no row is being edited, each normal or selected row shows Edit and Delete.
-				// The spacer goes at position 1, between Edit and Delete.
-				if (this.EditItemIndex < 0)
+				// Each normal or selected row that is not being edited shows Edit and Delete. The
+				// spacer goes at position 1, between Edit and Delete.
+				if (this.EditItemIndex != i)
 					if (this.Items[i].ItemType == ListItemType.Item ||
 						this.Items[i].ItemType == ListItemType.AlternatingItem ||
 						this.Items[i].ItemType == ListItemType.SelectedItem)

@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Diagnostics.CodeAnalysis;
 using System.Security.Permissions;
 using System.Web;
@@ -76,12 +78,26 @@ namespace Com.LanviLor.WebControls.Validator
 		#endregion
 		#region 定义方法
 		/// <summary>
-		/// The server-side check always passes. All checking is done by the client script named
-		/// below, so the browser is the only place CheckType and ValidateChars are applied.
+		/// The server applies CheckType and ValidateChars as the client script named below does, for
+		/// a post that the browser did not check: "String|Int|Float,<min>,<max>", the bounds of
+		/// String being its length, of Int and Float their value, an empty bound no bound.
 		/// </summary>
 		protected override bool EvaluateIsValid()
 		{
-			return true;
+			string value = GetControlValidationValue(ControlToValidate) ?? "";
+			string[] type = CheckType.Split(',');
+			bool ok = value.IndexOfAny(ValidateChars.ToCharArray()) < 0;
+			double n = value.Length, bound;
+			if (type[0] == "Int" || type[0] == "Float")
+			{
+				ok = ok && Regex.IsMatch(value, type[0] == "Int" ? @"^[-+]?\d+$" : @"^[-+]?(\d+\.?\d*|\.\d+)$", RegexOptions.ECMAScript);
+				double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out n);
+			}
+			if (type.Length > 1 && double.TryParse(type[1], NumberStyles.Float, CultureInfo.InvariantCulture, out bound) && n < bound)
+				ok = false;
+			if (type.Length > 2 && double.TryParse(type[2], NumberStyles.Float, CultureInfo.InvariantCulture, out bound) && n > bound)
+				ok = false;
+			return ok;
 		}
 		/// <summary>
 		/// The script block is registered under a fixed key, so several validators on one page

@@ -246,10 +246,11 @@ namespace Com.LanviLor.WebControls.VmlChart
 			double txt = Convert.ToDouble(tmpdata[index]) * ystep;
 			double Height = 4700 - txt;
 			string info = tmpdatainfor[index] + ":" + tmpdata[index];
-			// The alert text is script-escaped first and then attribute-encoded. The browser
-			// HTML-decodes the attribute before running it, so swapping the order would let quotes
-			// end the script string.
-			str_Group3 += "<v:polyLine onclick='JavaScript:alert(\"" + AttributeEncode(ScriptStringEncode(info)) + "\")' title='" + AttributeEncode(info) + "' style='z-index:9' filled=t fillcolor='" + Color[index] + "' strokecolor='" + Color[index] + "' strokeweight=1pt points='" + idata + "," + (by) + " " + idata + "," + (Height) + " " + (idata + step / 2) + "," + (Height) + " " + (idata + step / 2) + "," + (by) + " " + idata + "," + (by) + "'><v:Extrusion on='t' foredepth='0' backdepth='15pt' color='" + Color[index] + "' rotationangle='0,0'></v:Extrusion></v:polyLine>";
+			// The colour is attribute-encoded like the title. The alert text is script-escaped first
+			// and then attribute-encoded. The browser HTML-decodes the attribute before running it,
+			// so swapping the order would let quotes end the script string.
+			string color = AttributeEncode(Color[index]);
+			str_Group3 += "<v:polyLine onclick='JavaScript:alert(\"" + AttributeEncode(ScriptStringEncode(info)) + "\")' title='" + AttributeEncode(info) + "' style='z-index:9' filled=t fillcolor='" + color + "' strokecolor='" + color + "' strokeweight=1pt points='" + idata + "," + (by) + " " + idata + "," + (Height) + " " + (idata + step / 2) + "," + (Height) + " " + (idata + step / 2) + "," + (by) + " " + idata + "," + (by) + "'><v:Extrusion on='t' foredepth='0' backdepth='15pt' color='" + color + "' rotationangle='0,0'></v:Extrusion></v:polyLine>";
 		}
 
 		private static string AttributeEncode(string value)

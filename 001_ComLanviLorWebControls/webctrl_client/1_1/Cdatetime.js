@@ -1,6 +1,7 @@
 // Calendar of DateTimeControl. DateTimecalendar(input) opens, beside the date box, the month of the
 // date it holds; a click on a day writes that day into the box as yyyy-M-d, the form the control
-// renders and reads back, and closes the calendar.
+// renders and reads back, closes the calendar and runs the box's onchange, which the control
+// renders when the page handles DateChanged.
 function DateTimecalendar(input, year, month)
 {
 	var box = document.getElementById("DateTimecalendar");
@@ -39,7 +40,9 @@ function DateTimecalendar(input, year, month)
 
 function DateTimecalendarPick(id, date)
 {
-	document.getElementById(id).value = date;
+	var input = document.getElementById(id);
+	input.value = date;
 	var box = document.getElementById("DateTimecalendar");
 	box.parentNode.removeChild(box);
+	if (input.onchange) input.onchange();
 }
