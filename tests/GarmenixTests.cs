@@ -59,11 +59,11 @@ public class GarmenixTests
             throw failure;
     }
 
-    // The file dialogs keep FileName when cancelled, as MainForm's comments say.
+    // The file dialog shows path, and its Open or Save button takes it.
     static void HandleWithFile(MainForm f, string handler, string dialog, string path)
     {
         ((FileDialog)Field(f, dialog)).FileName = path;
-        HandleWithDialog(f, handler, d => d.DialogResult = DialogResult.Cancel);
+        HandleWithDialog(f, handler, d => ((Button)d.AcceptButton).PerformClick());
     }
 
     static MainForm Start()
@@ -290,6 +290,9 @@ public class GarmenixTests
         using (MainForm f = Open())
         {
             Edit(f, Root(f).Nodes[0], d => Set(d, "txtComment", "顾客"));
+            // Open, then Cancel, keeps the model being edited.
+            HandleWithDialog(f, "menuItem2_Click", d => d.DialogResult = DialogResult.Cancel);
+            Assert.Contains("顾客", XmlView(f));
             saved = Field(f, "doc").ToString();
             HandleWithFile(f, "menuItem10_Click", "saveFileDialog1", path);
         }
@@ -313,6 +316,9 @@ public class GarmenixTests
             });
             Handle(f, "pbox_DoubleClick");
             Assert.Equal(3, Boxes((Bitmap)((PictureBox)Field(f, "pbox")).Image));
+            // A window too small for a box still redraws.
+            f.Size = new Size(300, 200);
+            Handle(f, "pbox_DoubleClick");
         }
     }
 
@@ -338,6 +344,14 @@ public class GarmenixTests
         XmlNode c = XmlOpteration.GetChildNodeByTagName(doc.DocumentElement, "c");
         Assert.Same(c, XmlOpteration.SelectNodeByTagName(doc.DocumentElement, "c"));
         Assert.Equal("<a><b /><c /></a>", doc.OuterXml);
+    }
+
+    [Fact]
+    public void RemoveChildNodeRemovesEveryMatchingChild()
+    {
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+        File.WriteAllText(path, "<r><a><b /><b /><c /><b /></a></r>");
+        Assert.Equal("<r><a><c /></a></r>", new DomOperation(path).RemoveChildNode("a", "b"));
     }
 
     [Fact]
@@ -402,6 +416,10 @@ public class GarmenixTests
                 "web/" + name + "List.aspx", "web/" + name + "List.aspx.cs", "web/" + name + "Edit.aspx", "web/" + name + "Edit.aspx.cs" }).ToArray();
         foreach (string file in files)
             Assert.True(File.Exists(Path.Combine(dir, file)), file);
+        // The table structure's primary key, foreign key and allow-null columns: the key allows no null, the others do.
+        string tables = File.ReadAllText(Path.Combine(dir, "项目文档/数据库表结构.doc"), Encoding.GetEncoding("GB2312"));
+        Assert.Contains("<td>ID</td>\n<td>uniqueidentifier</td>\n<td></td>\n<td></td>\n<td>Y</td>\n<td></td>\n<td>N</td>", tables);
+        Assert.Contains("<td>Name</td>\n<td>nvarchar(50)</td>\n<td></td>\n<td></td>\n<td>N</td>\n<td></td>\n<td>Y</td>", tables);
         foreach (Match link in Regex.Matches(File.ReadAllText(Path.Combine(dir, "web/ManageMenu.htm")), "href=\"([^\"]+)\""))
             Assert.True(File.Exists(Path.Combine(dir, "web", link.Groups[1].Value)), link.Value);
         Assert.Contains("server=127.0.0.1;database=shop;user id=sa;password=", File.ReadAllText(Path.Combine(dir, "web/web.config")));

@@ -303,7 +303,7 @@ namespace Garmenix
             this.pbox.TabIndex = 0;
             this.pbox.TabStop = false;
             this.pbox.DoubleClick += new System.EventHandler(this.pbox_DoubleClick);
-            this.pbox.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pbox_MouseMove);
+            this.pbox.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.pbox_MouseMove);
             // 
             // tabPage1
             // 
@@ -490,9 +490,9 @@ namespace Garmenix
 
 		private void menuItem2_Click(object sender, System.EventArgs e)
 		{
-			openFileDialog1.ShowDialog();
-			// When the dialog is cancelled, FileName keeps its previous value, so an empty name
-			// only happens when nothing has been chosen yet.
+			// A cancelled dialog opens nothing, so the model being edited stays as it is.
+			if (openFileDialog1.ShowDialog()!=DialogResult.OK)
+				return;
 			openFileName=openFileDialog1.FileName;
 			if (openFileName=="")
 				return;
@@ -741,7 +741,8 @@ namespace Garmenix
 					// Only a property literally named "ID" is marked as the primary key.
 					sb.Append(string.Format("<td>{0}</td>\n",(p.Name=="ID")?"Y":"N"));//主键
 					sb.Append(string.Format("<td></td>\n"));//外键
-					sb.Append(string.Format("<td>{0}</td>\n",p.Max));//允许空
+					// As in the SQL script, every column but the primary key allows null.
+					sb.Append(string.Format("<td>{0}</td>\n",(p.Name=="ID")?"N":"Y"));//允许空
 					sb.Append(string.Format("<td></td>\n"));//默认值
 					sb.Append(string.Format("<td>{0}</td>\n",p.Comment));//说明
 					sb.Append("</tr>\n");
@@ -777,10 +778,11 @@ namespace Garmenix
 				while(c-->1)
 				{
 					rst=false;
-					xa=r.Next(this.pbox.Left,this.pbox.Left+this.pbox.Width-w);
+					// A picture box smaller than the box leaves one position, its top left corner.
+					xa=r.Next(this.pbox.Left,Math.Max(this.pbox.Left,this.pbox.Left+this.pbox.Width-w));
 					// The y range is reduced by the box width w, not by its height, so a tall box
 					// can extend past the bottom of the picture box.
-					ya=r.Next(this.pbox.Top,this.pbox.Top+this.pbox.Height-w);
+					ya=r.Next(this.pbox.Top,Math.Max(this.pbox.Top,this.pbox.Top+this.pbox.Height-w));
 					foreach(ClassRect axr in list) 
 						rst=(rst || axr.InThisRect(xa,ya,w,height));
 					if (!rst) c=0;
@@ -818,8 +820,8 @@ namespace Garmenix
 				while(c-->1)
 				{
 					rst=false;
-					xa=r.Next(this.pbox.Left,this.pbox.Left+this.pbox.Width-w);
-					ya=r.Next(this.pbox.Top,this.pbox.Top+this.pbox.Height-w);
+					xa=r.Next(this.pbox.Left,Math.Max(this.pbox.Left,this.pbox.Left+this.pbox.Width-w));
+					ya=r.Next(this.pbox.Top,Math.Max(this.pbox.Top,this.pbox.Top+this.pbox.Height-w));
 					foreach(ClassRect axr in list) 
 						rst=rst || axr.InThisRect(xa,ya,w,height);
 					if (!rst) c=0;
@@ -911,10 +913,9 @@ namespace Garmenix
 
 		private void pbox_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			// MouseMove normally reports a Delta of 0, so the loop body only runs when Delta is
-			// positive. Each pass shrinks the image to 75% of its size, for example 1024x768
-			// becomes 768x576.
-			for(int i=0;i<e.Delta;i++)
+			// Wired to MouseWheel, whose Delta is 120 a notch: each notch turned away from the user
+			// shrinks the image to 75% of its size, for example 1024x768 becomes 768x576.
+			for(int i=0;i<e.Delta/SystemInformation.MouseWheelScrollDelta;i++)
 			{
  				int w=this.pbox.Image.Width*75/100;
  				int h=this.pbox.Image.Height*75/100;
@@ -1062,7 +1063,8 @@ namespace Garmenix
 		private void menuItem19_Click(object sender, System.EventArgs e)
 		{
 			//执行当前sql语句(导入数据库)
-			string connectionStr="server=127.0.0.1;database={0};user id=sa;password=";
+			// The server and login come from ImportConnStr in Garmenix's own config file; {0} is the database.
+			string connectionStr=System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None).AppSettings.Settings["ImportConnStr"].Value;
 			// The script is split into batches by replacing each "Go" line ending with '#', then
 			// joining the remaining lines with spaces. Only the exact casing "Go" followed by CRLF
 			// is treated as a separator, and any '#' already in the script text also splits it.
@@ -1082,6 +1084,7 @@ namespace Garmenix
 			catch(System.Data.SqlClient.SqlException e1)
 			{
 				MessageBox.Show(e1.Message);
+				myCon.Close();
 				return;
 			}
 			myCon=new SqlConnection(string.Format(connectionStr,doc.DbConifg.DbName));

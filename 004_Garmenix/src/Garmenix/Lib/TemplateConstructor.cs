@@ -129,7 +129,11 @@ namespace Garmenix.Lib
 				" * \r\n" +
 				" *****************************************************************************/";
 			newTitle = string.Format(newTitle,title,CreatUser,CreatTime);
-			return sf.Replace(oldTitle,newTitle);
+			// The header that this runtime's generator writes, as an empty compile unit gets it, is
+			// replaced too.
+			StringWriter header = new StringWriter();
+			new CSharpCodeProvider().CreateGenerator().GenerateCodeFromCompileUnit(new CodeCompileUnit(), header, GetGeneratorOptions());
+			return sf.Replace(oldTitle,newTitle).Replace(header.ToString().Trim(),newTitle);
 			
 		}
 

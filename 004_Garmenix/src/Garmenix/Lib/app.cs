@@ -701,11 +701,12 @@ namespace Garmenix.Lib
             XmlNodeList parentNodeNameList = xmlDoc.GetElementsByTagName(parentNodeName);
             foreach (XmlNode CatalogueParentNode in parentNodeNameList)
             {
-                // SelectNodes returns a snapshot list, so removing nodes while iterating over it
-                // does not skip any.
+                // SelectNodes' list is read as it is walked, so removing a node while walking it
+                // ends the walk; the list is walked from its end, by index, once its Count has
+                // read it whole.
                 XmlNodeList xmlNodeList = CatalogueParentNode.SelectNodes(childNodeName);
-                foreach (XmlNode xmlNode in xmlNodeList)
-                    CatalogueParentNode.RemoveChild(xmlNode);
+                for (int k = xmlNodeList.Count - 1; k >= 0; k--)
+                    CatalogueParentNode.RemoveChild(xmlNodeList[k]);
             }
             return xmlDoc.OuterXml;
         }
