@@ -113,8 +113,7 @@ namespace FENLEDEX.Persister.Data
 		/// </summary>
 		public IDataParameter FormatParameter(String FieldName, Object values)
 		{
-			IDataParameter parameter = FormatParameter(FieldName, values, true);
-			return (parameter);
+			return FormatParameter(FieldName, values, true);
 		}
 		
 		public IDataParameter FormatParameter(String FieldName, Object values, bool isNull)
@@ -132,7 +131,7 @@ namespace FENLEDEX.Persister.Data
 					parameter.Value = DBNull.Value;
 			}else if (Equals(values, null) || (values.Equals("")))
 				throw new Exception(String.Format("字段{0}不允许为空，但输入的是空值！",FieldName));
-			return (parameter);
+			return parameter;
 		}
 		#endregion
 
@@ -173,7 +172,7 @@ namespace FENLEDEX.Persister.Data
 		/// <summary>
 		/// 预审数据库连接的打开、参数的准备、命令类型，并分配事务命令。
 		/// </summary>
-		private IDataParameter[] ConverParameterValues(ArrayList parameterValues)
+		private IDataParameter[] ConvertParameterValues(ArrayList parameterValues)
 		{
 			// Null or empty input gives null, which PrepareCommand treats as no parameters.
 			if ((Equals(parameterValues, null)) || (parameterValues.Count < 1))
@@ -241,7 +240,7 @@ namespace FENLEDEX.Persister.Data
 					IDataParameter[] discoveredParameters = new IDataParameter[cmd.Parameters.Count];
 					// Copied out so the result stays valid after the command is disposed.
 					cmd.Parameters.CopyTo(discoveredParameters, 0);
-					return (discoveredParameters);
+					return discoveredParameters;
 				}
 			}
 		}
@@ -393,7 +392,7 @@ namespace FENLEDEX.Persister.Data
 				cn.ConnectionString = connectionString;
 				cn.Open();
 				//执行并且把连接关闭
-				return ExecuteNonQuery(cn, commandType, commandText, ConverParameterValues(commandParameters));
+				return ExecuteNonQuery(cn, commandType, commandText, ConvertParameterValues(commandParameters));
 			}
 		}
 		/// <summary>
@@ -561,7 +560,7 @@ namespace FENLEDEX.Persister.Data
 		public int ExecuteNonQuery(IDbTransaction transaction, CommandType commandType, string commandText, ArrayList commandParameters)
 		{
             IDbCommand cmd = GetCommand();
-			PrepareCommand(cmd, transaction.Connection, transaction, commandType, commandText, ConverParameterValues(commandParameters));
+			PrepareCommand(cmd, transaction.Connection, transaction, commandType, commandText, ConvertParameterValues(commandParameters));
 
 			return cmd.ExecuteNonQuery();
 		}
@@ -601,7 +600,7 @@ namespace FENLEDEX.Persister.Data
 		}
 		#endregion
 		
-		#region 执行டatasetடELECT运行一个SELECT语句
+		#region 执行Dataset，运行一个SELECT语句
 		/// <summary>
 		/// 用连接字符串执行一个ADO.NET DataSet
 		/// </summary>
@@ -636,7 +635,7 @@ namespace FENLEDEX.Persister.Data
 		/// 返回识记并装载了查询数据库的触发器的数据集
 		public DataSet ExecuteDataset(string connectionString, CommandType commandType, string commandText, ArrayList commandParameter)
 		{
-			return ExecuteDataset(connectionString, commandType, commandText, ConverParameterValues(commandParameter));
+			return ExecuteDataset(connectionString, commandType, commandText, ConvertParameterValues(commandParameter));
 		}
 		/// <summary>
 		/// 用连接字符串执行一个ADO.NET DataSe
@@ -798,7 +797,7 @@ namespace FENLEDEX.Persister.Data
 		/// 返回识记并装载了查询数据库的触发器的数据集
 		public DataSet ExecuteDataset(IDbTransaction transaction, CommandType commandType, string commandText, ArrayList commandParameters)
 		{
-			return ExecuteDataset(transaction, commandType, commandText, ConverParameterValues(commandParameters));
+			return ExecuteDataset(transaction, commandType, commandText, ConvertParameterValues(commandParameters));
 		}
 		/// <summary>
 		/// 用连接字符串执行一个ADO.NET DataSet
@@ -860,7 +859,7 @@ namespace FENLEDEX.Persister.Data
 		}
 		#endregion
 		
-		#region 执行டataReader
+		#region 执行DataReader
 		/// <summary>
 		/// 枚举SqlCommandBehavior的选项行为
 		/// </summary>

@@ -54,7 +54,7 @@ namespace FENLEDEX.Persister.SessionManager
 				
 			}
 			else 
-				return (EntityObjInfo)CloneEntityObjInfo(eoi);
+				return CloneEntityObjInfo(eoi);
 			 
 		}
 

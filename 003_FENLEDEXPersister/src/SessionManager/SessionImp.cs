@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Data;
-using System.Text;
 using FENLEDEX.Persister;
 using FENLEDEX.Persister.Attributes;
 using FENLEDEX.Persister.Data;
@@ -35,9 +34,7 @@ namespace FENLEDEX.Persister.SessionManager
 		}
 		private object GetMaxId(string TableName,string ColumnName)
 		{
-			StringBuilder sb = new StringBuilder();
-			sb.Append("select max({0})+1 from [{1}]");
-			string queryStr = string.Format(sb.ToString(),ColumnName,TableName);
+			string queryStr = string.Format("select max({0})+1 from [{1}]",ColumnName,TableName);
 			object maxi;
 			if(tx == null)
 				maxi = DbOperate.Instance.ExecuteScalar(DbOperate.Instance.StrCon,CommandType.Text,queryStr);
@@ -59,9 +56,7 @@ namespace FENLEDEX.Persister.SessionManager
 		public override bool Exists(System.Type theClass, object ID)
 		{
 			EntityObjInfo eoi = SessionFactory.GetEOI(theClass);
-			StringBuilder sb = new StringBuilder();
-			sb.Append("select count(1) from [{0}] where {1} = {2}{3}");
-			string queryStr = string.Format(sb.ToString(),eoi.ClassAttr.TableName,eoi.KeyAttr.ColumnName,DbOperate.Instance.NamedPrefix,eoi.KeyAttr.ColumnName);
+			string queryStr = string.Format("select count(1) from [{0}] where {1} = {2}{3}",eoi.ClassAttr.TableName,eoi.KeyAttr.ColumnName,DbOperate.Instance.NamedPrefix,eoi.KeyAttr.ColumnName);
 			IDataParameter parameter = DbOperate.Instance.FormatParameter(eoi.KeyAttr.ColumnName,ID,eoi.KeyAttr.IsNull);
 			DataSet ds;
 			if(tx == null)
@@ -142,22 +137,20 @@ namespace FENLEDEX.Persister.SessionManager
 				ds = DbOperate.Instance.ExecuteDataset(DbOperate.Instance.StrCon,CommandType.Text,strSql,para);
 			else
 				ds = DbOperate.Instance.ExecuteDataset(tx,CommandType.Text,strSql,para);
-			ArrayList arrNewsInfo = new ArrayList();
+			ArrayList entities = new ArrayList();
 			// This assumes the first table exists; a query that returns no result set throws here.
 			foreach (DataRow dataRow in ds.Tables[0].Rows)
 			{
-				arrNewsInfo.Add(DataRowToEntityObject(dataRow,currtype));
+				entities.Add(DataRowToEntityObject(dataRow,currtype));
 			}			
-			return arrNewsInfo;
+			return entities;
 		}
 
 		public override object Load(System.Type theClass, object id)
 		{
 			EntityObjInfo eoi = SessionFactory.GetEOI(theClass);
-			StringBuilder sb = new StringBuilder();
-			sb.Append("select {0} from [{1}] where {2}={3}");
-			string In = DbOperate.Instance.NamedPrefix + eoi.KeyAttr.ColumnName;
-			string queryString = string.Format(sb.ToString(),eoi.ColumnList,eoi.ClassAttr.TableName,eoi.KeyAttr.ColumnName,In);
+			string keyParameter = DbOperate.Instance.NamedPrefix + eoi.KeyAttr.ColumnName;
+			string queryString = string.Format("select {0} from [{1}] where {2}={3}",eoi.ColumnList,eoi.ClassAttr.TableName,eoi.KeyAttr.ColumnName,keyParameter);
 			IDataParameter parameter = DbOperate.Instance.FormatParameter(eoi.KeyAttr.ColumnName,id,eoi.KeyAttr.IsNull);
 			DataSet ds;
 			if(tx==null)
