@@ -53,11 +53,11 @@ namespace Com.LanviLor.WebControls
 				Exception error = Server.GetLastError();
 				Server.ClearError();
 				string msg = FormatString(error.Message);
-				StringBuilder AlterScp = new StringBuilder();
-				AlterScp.Append("<script language=javascript>\n");
-				AlterScp.Append("window.alert('{0}');window.history.back(-1);");
-				AlterScp.Append("</script>");
-				Response.Write(string.Format(AlterScp.ToString(),msg));
+				StringBuilder alertScript = new StringBuilder();
+				alertScript.Append("<script language=javascript>\n");
+				alertScript.Append("window.alert('{0}');window.history.back(-1);");
+				alertScript.Append("</script>");
+				Response.Write(string.Format(alertScript.ToString(),msg));
 			}
 
 		}
@@ -74,9 +74,9 @@ namespace Com.LanviLor.WebControls
 		}
 		public void Alert(string msg)
 		{
-			string AlterScript="<script language=javascript>window.alert(\"{0}\");\n</script>";
-			AlterScript=string.Format(AlterScript,FormatString(msg));
-			Response.Write(AlterScript);
+			string alertScript="<script language=javascript>window.alert(\"{0}\");\n</script>";
+			alertScript=string.Format(alertScript,FormatString(msg));
+			Response.Write(alertScript);
 		}
 
 		/// <summary>

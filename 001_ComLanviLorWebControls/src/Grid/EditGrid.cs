@@ -125,12 +125,12 @@ namespace Com.LanviLor.WebControls.Grid
 
 				imgbtnPrevPage.ID = "Prev";
 				imgbtnPrevPage.CommandName = "Prev";
-				imgbtnPrevPage.ImageUrl = string.Format("{0}Images/DataGrid/Prev.gif", this.ResourceDirectory); ;
+				imgbtnPrevPage.ImageUrl = string.Format("{0}Images/DataGrid/Prev.gif", this.ResourceDirectory);
 				if (this.CurrentPageIndex > 0)
 					imgbtnPrevPage.Enabled = true;
 				else
 				{
-					imgbtnPrevPage.ImageUrl = string.Format("{0}Images/DataGrid/Prev1.gif", this.ResourceDirectory); ;
+					imgbtnPrevPage.ImageUrl = string.Format("{0}Images/DataGrid/Prev1.gif", this.ResourceDirectory);
 					imgbtnPrevPage.Enabled = false;
 				}
 				// Next
@@ -144,7 +144,7 @@ namespace Com.LanviLor.WebControls.Grid
 					imgbtnNextPage.Enabled = true;
 				else
 				{
-					imgbtnNextPage.ImageUrl = string.Format("{0}Images/DataGrid/Next1.gif", this.ResourceDirectory);  ;
+					imgbtnNextPage.ImageUrl = string.Format("{0}Images/DataGrid/Next1.gif", this.ResourceDirectory);
 					imgbtnNextPage.Enabled = false;
 				}
 
@@ -152,12 +152,12 @@ namespace Com.LanviLor.WebControls.Grid
 				ImageButton imgbtnLastPage = new ImageButton();
 				imgbtnLastPage.ID = "Last";
 				imgbtnLastPage.CommandName = "Last";
-				imgbtnLastPage.ImageUrl = string.Format("{0}Images/DataGrid/Last.gif", this.ResourceDirectory); ;
+				imgbtnLastPage.ImageUrl = string.Format("{0}Images/DataGrid/Last.gif", this.ResourceDirectory);
 				if (this.PageCount - 1 > this.CurrentPageIndex)
 					imgbtnLastPage.Enabled = true;
 				else
 				{
-					imgbtnLastPage.ImageUrl = string.Format("{0}Images/DataGrid/Last1.gif", this.ResourceDirectory); ;
+					imgbtnLastPage.ImageUrl = string.Format("{0}Images/DataGrid/Last1.gif", this.ResourceDirectory);
 					imgbtnLastPage.Enabled = false;
 				}
 
@@ -166,10 +166,9 @@ namespace Com.LanviLor.WebControls.Grid
 				// CurrentPageIndex is zero-based and shown one-based, so index 2 of 5 reads as
 				// page 3 of 5.
 				label.Text = "第" + (this.CurrentPageIndex + 1) + "页&nbsp;共" + this.PageCount + "页&nbsp;转到第：";
-				TextBox txt_GoPage = (TextBox)e.Item.FindControl("txt_GoPage");
 				// A new box is built on every item creation. OnItemCommand reads its posted value
 				// by key from the request form, not from this instance.
-				txt_GoPage = new TextBox();
+				TextBox txt_GoPage = new TextBox();
 				// The ID "txt_GoPage" must stay in step with the key search in OnItemCommand.
 				txt_GoPage.ID = "txt_GoPage";
 				txt_GoPage.Style.Add("width", "20px");
