@@ -45,10 +45,10 @@ namespace shop
                     // The assembly-qualified name of BaseManager is reused with its type name
                     // swapped. This resolves the enum from the same assembly, so the enum must
                     // live in the assembly that holds BaseManager.
-                    string classForYear = typeof(BaseManager).AssemblyQualifiedName;
-                    classForYear = classForYear.Replace("PersisterHelper.BaseManager", "shop.Enums." + Area);
+                    string typeName = typeof(BaseManager).AssemblyQualifiedName;
+                    typeName = typeName.Replace("PersisterHelper.BaseManager", "shop.Enums." + Area);
 
-                    foreach (object o in Enum.GetValues(Type.GetType(classForYear)))//取得枚举类型名
+                    foreach (object o in Enum.GetValues(Type.GetType(typeName)))//取得枚举类型名
                     {
                         // The item text is the enum's Description, and the value is its integer.
                         // This is why SetControlValue and GetControlValue convert through int.
@@ -59,12 +59,12 @@ namespace shop
                 case "System.Class":
                     dl = new DropDownList();
                     dl.ID = "gc_" + Name;
-                    classForYear = typeof(BaseManager).AssemblyQualifiedName;
+                    typeName = typeof(BaseManager).AssemblyQualifiedName;
                     // Same rewrite, giving for example "shop.Logic.DeptManager" for Area "Dept".
                     // That manager must have a parameterless constructor and implement
                     // IBaseManager.
-                    classForYear = classForYear.Replace("PersisterHelper.BaseManager", "shop.Logic." + Area + "Manager");
-                    IBaseManager bm = (IBaseManager)Activator.CreateInstance(Type.GetType(classForYear));
+                    typeName = typeName.Replace("PersisterHelper.BaseManager", "shop.Logic." + Area + "Manager");
+                    IBaseManager bm = (IBaseManager)Activator.CreateInstance(Type.GetType(typeName));
                     dl.DataSource = bm.GetALL();
                     // The entities that are listed must expose Name and ID properties.
                     dl.DataTextField = "Name";
@@ -141,7 +141,7 @@ namespace shop
                     // order through SelectedIndex, not on the "1"/"0" values.
                     dl.Items.Add(new ListItem("是", "1"));
                     dl.Items.Add(new ListItem("否", "0"));
-                    c.Controls.Add(dl); ;
+                    c.Controls.Add(dl);
                     break;
                 default:
                     // Other types, such as System.Guid, get a plain text box.
@@ -163,17 +163,16 @@ namespace shop
         public static string GetEnumDescription(object e)
         {
             FieldInfo[] fields = e.GetType().GetFields();
-            Type type1 = e.GetType();
-            foreach (FieldInfo field1 in fields)
+            foreach (FieldInfo field in fields)
             {
-                if (field1.Name != e.ToString())
+                if (field.Name != e.ToString())
                     continue;
-                object[] objs1 = field1.GetCustomAttributes(true);
-                foreach (Attribute attr1 in objs1)
+                object[] attrs = field.GetCustomAttributes(true);
+                foreach (Attribute attr in attrs)
                 {
-                    DescriptionAttribute desc1 = attr1 as DescriptionAttribute;
-                    if (desc1 != null)
-                        return desc1.Description;
+                    DescriptionAttribute desc = attr as DescriptionAttribute;
+                    if (desc != null)
+                        return desc.Description;
                 }
                 break;
             }
@@ -233,9 +232,9 @@ namespace shop
                     drpDown = (DropDownList)ParentControl.FindControl("gc_" + Name);
                     // An empty list has no selected item, and so no value.
                     if (drpDown == null || drpDown.SelectedItem == null) return null;
-                    string classForYear = typeof(BaseManager).AssemblyQualifiedName;
-                    classForYear = classForYear.Replace("PersisterHelper.BaseManager", "shop.Logic." + Area + "Manager");
-                    IBaseManager bm = (IBaseManager)Activator.CreateInstance(Type.GetType(classForYear));
+                    string typeName = typeof(BaseManager).AssemblyQualifiedName;
+                    typeName = typeName.Replace("PersisterHelper.BaseManager", "shop.Logic." + Area + "Manager");
+                    IBaseManager bm = (IBaseManager)Activator.CreateInstance(Type.GetType(typeName));
                     // Resolves the manager by the same naming rule as AddControl, then loads the
                     // selected entity by its Guid.
                     return bm.GetobjectbyID(new Guid(drpDown.SelectedItem.Value));

@@ -19,8 +19,7 @@ namespace PersisterHelper
 			Session session = SessionFactory.Instance.OpenSession();
 			try
 			{
-				object o=session.Create(theClass);
-				return o;
+				return session.Create(theClass);
 			}
 			finally
 			{
@@ -87,8 +86,7 @@ namespace PersisterHelper
 			Session session = SessionFactory.Instance.OpenSession(); 
 			try
 			{
-				object o= session.Load(theClass, id); 
-				return o;
+				return session.Load(theClass, id);
 			}
 			finally
 			{
@@ -103,8 +101,7 @@ namespace PersisterHelper
 			Session session = SessionFactory.Instance.OpenSession(); 
 			try
 			{
-				ArrayList al= session.Find(oql);
-				return al; 
+				return session.Find(oql);
 			}
 			finally
 			{
@@ -118,8 +115,7 @@ namespace PersisterHelper
 			Session session = SessionFactory.Instance.OpenSession(); 
 			try
 			{
-				DataSet ds= session.ExecuteForDataSet(sqlString); 
-				return ds;
+				return session.ExecuteForDataSet(sqlString);
 
 			}
 			finally
@@ -160,8 +156,7 @@ namespace PersisterHelper
 			Session session = SessionFactory.Instance.OpenSession();
 			try
 			{
-				object ob=session.SelectObject(sqlString); 
-					return ob; 
+				return session.SelectObject(sqlString);
 			}
 				finally
 						  {
@@ -175,8 +170,7 @@ namespace PersisterHelper
 		/// </summary>
 		public static Session GetSession()
 		{
-			Session session = SessionFactory.Instance.OpenSession();
-			return session;
+			return SessionFactory.Instance.OpenSession();
 		}
 
  

@@ -14,12 +14,11 @@ namespace shop.Logic
 		/// </summary>
 		public shop.Entity.Brand GetByID(System.Guid ID)
 		{
-			shop.Entity.Brand o=(shop.Entity.Brand)BaseManager.Load(typeof(shop.Entity.Brand), ID); 
-			return o;
+			return (shop.Entity.Brand)BaseManager.Load(typeof(shop.Entity.Brand), ID);
 		}
 		public object GetobjectbyID(System.Guid ID)   //返回 object类型
 		{
-			return (object)BaseManager.Load(typeof(shop.Entity.Brand), ID); 
+			return BaseManager.Load(typeof(shop.Entity.Brand), ID); 
  
 		}
 		public System.Collections.ArrayList GetALL()
@@ -28,8 +27,7 @@ namespace shop.Logic
 			// back to this exact class.
 			string strOQL="select [${0}$] from [Brand]";
 			strOQL=string.Format(strOQL,typeof(shop.Entity.Brand).AssemblyQualifiedName);
-			System.Collections.ArrayList b=BaseManager.Find(strOQL); 
-			return b;
+			return BaseManager.Find(strOQL);
 		}
 		/// <summary>
 		/// The query string goes to the persister unchanged, so whoever builds it also decides how
@@ -37,8 +35,7 @@ namespace shop.Logic
 		/// </summary>
 		public System.Collections.ArrayList Find(string sql)
 		{
-			System.Collections.ArrayList b=BaseManager.Find(sql); 
-			return b;
+			return BaseManager.Find(sql);
 		}
 		/// <summary>
 		/// Add, Update and Delete each run in their own session, so a sequence of them is not
@@ -64,25 +61,22 @@ namespace shop.Logic
 	{
 		public shop.Entity.Dept GetByID(System.Guid ID)
 		{
-			shop.Entity.Dept o=(shop.Entity.Dept)BaseManager.Load(typeof(shop.Entity.Dept), ID); 
-			return o;
+			return (shop.Entity.Dept)BaseManager.Load(typeof(shop.Entity.Dept), ID);
 		}
 		public object GetobjectbyID(System.Guid ID)   //返回 object类型
 		{
-			return (object)BaseManager.Load(typeof(shop.Entity.Dept), ID); 
+			return BaseManager.Load(typeof(shop.Entity.Dept), ID); 
  
 		}
 		public System.Collections.ArrayList GetALL()
 		{
 			string strOQL="select [${0}$] from [Dept]";
 			strOQL=string.Format(strOQL,typeof(shop.Entity.Dept).AssemblyQualifiedName);
-			System.Collections.ArrayList b=BaseManager.Find(strOQL); 
-			return b;
+			return BaseManager.Find(strOQL);
 		}
 		public System.Collections.ArrayList Find(string sql)
 		{
-			System.Collections.ArrayList b=BaseManager.Find(sql); 
-			return b;
+			return BaseManager.Find(sql);
 		}
 		public  void Add(shop.Entity.Dept o)
 		{
@@ -104,12 +98,11 @@ namespace shop.Logic
 	{
 		public shop.Entity.Goods GetByID(System.Guid ID)
 		{
-			shop.Entity.Goods o=(shop.Entity.Goods)BaseManager.Load(typeof(shop.Entity.Goods), ID); 
-			return o;
+			return (shop.Entity.Goods)BaseManager.Load(typeof(shop.Entity.Goods), ID);
 		}
 		public object GetobjectbyID(System.Guid ID)   //返回 object类型
 		{
-			return (object)BaseManager.Load(typeof(shop.Entity.Goods), ID); 
+			return BaseManager.Load(typeof(shop.Entity.Goods), ID); 
  
 		}
 		public System.Collections.ArrayList GetALL()
@@ -118,13 +111,11 @@ namespace shop.Logic
 			// FormatException.
 			string strOQL="select [${0}$] from [Goods]";
 			strOQL=string.Format(strOQL,typeof(shop.Entity.Goods).AssemblyQualifiedName);
-			System.Collections.ArrayList b=BaseManager.Find(strOQL); 
-			return b;
+			return BaseManager.Find(strOQL);
 		}
 		public System.Collections.ArrayList Find(string sql)
 		{
-			System.Collections.ArrayList b=BaseManager.Find(sql); 
-			return b;
+			return BaseManager.Find(sql);
 		}
 		public  void Add(shop.Entity.Goods o)
 		{
@@ -146,25 +137,22 @@ namespace shop.Logic
 	{
 		public shop.Entity.GoodsSort GetByID(System.Guid ID)
 		{
-			shop.Entity.GoodsSort o=(shop.Entity.GoodsSort)BaseManager.Load(typeof(shop.Entity.GoodsSort), ID); 
-			return o;
+			return (shop.Entity.GoodsSort)BaseManager.Load(typeof(shop.Entity.GoodsSort), ID);
 		}
 		public object GetobjectbyID(System.Guid ID)   //返回 object类型
 		{
-			return (object)BaseManager.Load(typeof(shop.Entity.GoodsSort), ID); 
+			return BaseManager.Load(typeof(shop.Entity.GoodsSort), ID); 
  
 		}
 		public System.Collections.ArrayList GetALL()
 		{
 			string strOQL="select [${0}$] from [GoodsSort]";
 			strOQL=string.Format(strOQL,typeof(shop.Entity.GoodsSort).AssemblyQualifiedName);
-			System.Collections.ArrayList b=BaseManager.Find(strOQL); 
-			return b;
+			return BaseManager.Find(strOQL);
 		}
 		public System.Collections.ArrayList Find(string sql)
 		{
-			System.Collections.ArrayList b=BaseManager.Find(sql); 
-			return b;
+			return BaseManager.Find(sql);
 		}
 		public  void Add(shop.Entity.GoodsSort o)
 		{
@@ -186,25 +174,22 @@ namespace shop.Logic
 	{
 		public shop.Entity.OrderForm GetByID(System.Guid ID)
 		{
-			shop.Entity.OrderForm o=(shop.Entity.OrderForm)BaseManager.Load(typeof(shop.Entity.OrderForm), ID); 
-			return o;
+			return (shop.Entity.OrderForm)BaseManager.Load(typeof(shop.Entity.OrderForm), ID);
 		}
 		public object GetobjectbyID(System.Guid ID)   //返回 object类型
 		{
-			return (object)BaseManager.Load(typeof(shop.Entity.OrderForm), ID); 
+			return BaseManager.Load(typeof(shop.Entity.OrderForm), ID); 
  
 		}
 		public System.Collections.ArrayList GetALL()
 		{
 			string strOQL="select [${0}$] from [OrderForm]";
 			strOQL=string.Format(strOQL,typeof(shop.Entity.OrderForm).AssemblyQualifiedName);
-			System.Collections.ArrayList b=BaseManager.Find(strOQL); 
-			return b;
+			return BaseManager.Find(strOQL);
 		}
 		public System.Collections.ArrayList Find(string sql)
 		{
-			System.Collections.ArrayList b=BaseManager.Find(sql); 
-			return b;
+			return BaseManager.Find(sql);
 		}
 		public  void Add(shop.Entity.OrderForm o)
 		{
@@ -226,25 +211,22 @@ namespace shop.Logic
 	{
 		public shop.Entity.User GetByID(System.Guid ID)
 		{
-			shop.Entity.User o=(shop.Entity.User)BaseManager.Load(typeof(shop.Entity.User), ID); 
-			return o;
+			return (shop.Entity.User)BaseManager.Load(typeof(shop.Entity.User), ID);
 		}
 		public object GetobjectbyID(System.Guid ID)   //返回 object类型
 		{
-			return (object)BaseManager.Load(typeof(shop.Entity.User), ID); 
+			return BaseManager.Load(typeof(shop.Entity.User), ID); 
  
 		}
 		public System.Collections.ArrayList GetALL()
 		{
 			string strOQL="select [${0}$] from [User]";
 			strOQL=string.Format(strOQL,typeof(shop.Entity.User).AssemblyQualifiedName);
-			System.Collections.ArrayList b=BaseManager.Find(strOQL); 
-			return b;
+			return BaseManager.Find(strOQL);
 		}
 		public System.Collections.ArrayList Find(string sql)
 		{
-			System.Collections.ArrayList b=BaseManager.Find(sql); 
-			return b;
+			return BaseManager.Find(sql);
 		}
 		public  void Add(shop.Entity.User o)
 		{
