@@ -170,7 +170,7 @@ public class GarmenixTests
             });
             GarmenixXmlDocManager doc = (GarmenixXmlDocManager)Field(f, "doc");
             Assert.Equal("mall", doc.AppConfig.AppName);
-            Assert.Equal("malldb", doc.DbConifg.DbName);
+            Assert.Equal("malldb", doc.DbConfig.DbName);
             Assert.Contains("<Assembly AppName=\"mall\"", XmlView(f));
             Assert.Contains("<Class Name=\"Brand\"", XmlView(f));
             Assert.DoesNotContain("<Enum", XmlView(f));
@@ -339,10 +339,10 @@ public class GarmenixTests
     {
         XmlDocument doc = new XmlDocument();
         doc.LoadXml("<a><b /></a>");
-        Assert.Null(XmlOpteration.SelectNodeByTagName(doc.DocumentElement, "c"));
-        Assert.Same(doc.DocumentElement.FirstChild, XmlOpteration.GetChildNodeByTagName(doc.DocumentElement, "b"));
-        XmlNode c = XmlOpteration.GetChildNodeByTagName(doc.DocumentElement, "c");
-        Assert.Same(c, XmlOpteration.SelectNodeByTagName(doc.DocumentElement, "c"));
+        Assert.Null(XmlOperation.SelectNodeByTagName(doc.DocumentElement, "c"));
+        Assert.Same(doc.DocumentElement.FirstChild, XmlOperation.GetChildNodeByTagName(doc.DocumentElement, "b"));
+        XmlNode c = XmlOperation.GetChildNodeByTagName(doc.DocumentElement, "c");
+        Assert.Same(c, XmlOperation.SelectNodeByTagName(doc.DocumentElement, "c"));
         Assert.Equal("<a><b /><c /></a>", doc.OuterXml);
     }
 
@@ -383,7 +383,7 @@ public class GarmenixTests
         MainForm f = Start();
         HandleWithFile(f, "menuItem2_Click", "openFileDialog1", Path.Combine(folder, "shop.fenledex"));
         GarmenixXmlDocManager doc = (GarmenixXmlDocManager)Field(f, "doc");
-        doc.AppConfig.AppName = doc.DbConifg.DbName = appName;
+        doc.AppConfig.AppName = doc.DbConfig.DbName = appName;
         Handle(f, "menuItem11_Click");
         return f;
     }

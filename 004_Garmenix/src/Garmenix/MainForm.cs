@@ -303,7 +303,7 @@ namespace Garmenix
             this.pbox.TabIndex = 0;
             this.pbox.TabStop = false;
             this.pbox.DoubleClick += new System.EventHandler(this.pbox_DoubleClick);
-            this.pbox.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.pbox_MouseMove);
+            this.pbox.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.pbox_MouseWheel);
             // 
             // tabPage1
             // 
@@ -458,23 +458,23 @@ namespace Garmenix
 		#endregion
 
 		/// <summary>
-		/// Recursively copies every file and subdirectory of soure into dest, overwriting files
+		/// Recursively copies every file and subdirectory of source into dest, overwriting files
 		/// that already exist. A missing source does nothing, and a missing dest is created.
 		/// </summary>
-		private void CopyDirectory(string soure,string dest)
+		private void CopyDirectory(string source,string dest)
 		{
-			if(!System.IO.Directory.Exists(soure))
+			if(!System.IO.Directory.Exists(source))
 				return;
 			if(!System.IO.Directory.Exists(dest))
 				System.IO.Directory.CreateDirectory(dest);
 
 			//创建文件
-			string[] files=System.IO.Directory.GetFiles(soure);
+			string[] files=System.IO.Directory.GetFiles(source);
 			foreach(string f in files)
 				System.IO.File.Copy(f,System.IO.Path.Combine(dest,
 					System.IO.Path.GetFileName(f)),true);
 			//创建子目录
-			string[] dirs=System.IO.Directory.GetDirectories(soure);
+			string[] dirs=System.IO.Directory.GetDirectories(source);
 			string dp;
 			foreach(string s in dirs)
 			{
@@ -611,7 +611,7 @@ namespace Garmenix
 		
 			foreach(ApsxmlClassConfig axcc in this.doc.ApsxmlClassConfigs.GetCollection())
 			{
-                GarmenixTemplate.CreatEntityCalssFile(axcc);
+                GarmenixTemplate.CreatEntityClassFile(axcc);
                 this.txtMsg.Text += string.Format("生成类文件{0}\r\n", projectPath + string.Format(@"\Unity\Entity\{0}.cs", axcc.Name));
                 GarmenixTemplate.CreatLogicFile(axcc);
                 this.txtMsg.Text += string.Format("生成类文件{0}\r\n", projectPath + string.Format(@"\Unity\Logic\{0}.cs", axcc.Name));
@@ -668,7 +668,7 @@ namespace Garmenix
 			this.txtSql.Text=db.ToString();
 			this.txtMsg.Text+=string.Format("数据库脚本文件生成成功，位置：{0}\\data\\{1}.sql\r\n",projectPath,projectName);
 			//Web项目
-			WebProjectManager.SetWebConfig(doc.DbConifg);
+			WebProjectManager.SetWebConfig(doc.DbConfig);
 
 			WebProjectManager prjWeb=new WebProjectManager(this.doc.AppConfig.AppName,prj.ProjectGuid);
 			foreach(ApsxmlClassConfig axcc in this.doc.ApsxmlClassConfigs.GetCollection())
@@ -911,7 +911,7 @@ namespace Garmenix
 			this.ShowUml();
 		}
 
-		private void pbox_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void pbox_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			// Wired to MouseWheel, whose Delta is 120 a notch: each notch turned away from the user
 			// shrinks the image to 75% of its size, for example 1024x768 becomes 768x576.
@@ -919,13 +919,13 @@ namespace Garmenix
 			{
  				int w=this.pbox.Image.Width*75/100;
  				int h=this.pbox.Image.Height*75/100;
-				pbox.Image=pbox.Image.GetThumbnailImage(w,h,new System.Drawing.Image.GetThumbnailImageAbort(getTemp),new System.IntPtr(0));
+				pbox.Image=pbox.Image.GetThumbnailImage(w,h,new System.Drawing.Image.GetThumbnailImageAbort(ThumbnailAbort),System.IntPtr.Zero);
 			}
 		}
 		/// <summary>
 		/// This abort callback is required by GetThumbnailImage.
 		/// </summary>
-		bool getTemp()
+		bool ThumbnailAbort()
 		{
 			return true;
 		}
@@ -1087,7 +1087,7 @@ namespace Garmenix
 				myCon.Close();
 				return;
 			}
-			myCon=new SqlConnection(string.Format(connectionStr,doc.DbConifg.DbName));
+			myCon=new SqlConnection(string.Format(connectionStr,doc.DbConfig.DbName));
 			myCon.Open();
 			// Batches run in order from index 1. The first SqlException shows its message and
 			// stops the run, so any batch before the failing one stays applied.

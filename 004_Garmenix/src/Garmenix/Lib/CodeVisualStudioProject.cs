@@ -25,7 +25,7 @@ namespace Garmenix.Lib
 		private static void SetAttribs(XmlNode node, params string[] nameValues)
 		{
 			for (int i = 0; i < nameValues.Length; i += 2)
-				node.Attributes.Append(XmlOpteration.CreatAttribNode(node.OwnerDocument, nameValues[i], nameValues[i + 1]));
+				node.Attributes.Append(XmlOperation.CreatAttribNode(node.OwnerDocument, nameValues[i], nameValues[i + 1]));
 		}
 
 		private static void AddConfig(XmlNode xmlSettings, string name, string defines, string debug)
@@ -49,12 +49,12 @@ namespace Garmenix.Lib
 		{
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml("<VisualStudioProject><CSHARP></CSHARP></VisualStudioProject>");
-			XmlNode xmlCsharp = XmlOpteration.SelectNodeByTagName(doc.DocumentElement, "CSHARP");
+			XmlNode xmlCsharp = XmlOperation.SelectNodeByTagName(doc.DocumentElement, "CSHARP");
 			SetAttribs(xmlCsharp, "ProjectType", "Local", "ProductVersion", "7.10.3077", "SchemaVersion", "2.0",
 				"ProjectGuid", ProjectGuid.ToString());
 
-			XmlNode xmlBuild = XmlOpteration.GetChildNodeByTagName(xmlCsharp, "Build");
-			XmlNode xmlSettings = XmlOpteration.GetChildNodeByTagName(xmlBuild, "Settings");
+			XmlNode xmlBuild = XmlOperation.GetChildNodeByTagName(xmlCsharp, "Build");
+			XmlNode xmlSettings = XmlOperation.GetChildNodeByTagName(xmlBuild, "Settings");
 			SetAttribs(xmlSettings, "ApplicationIcon", "", "AssemblyKeyContainerName", "", "AssemblyName", ProjectName,
 				"AssemblyOriginatorKeyFile", "", "DefaultClientScript", "JScript", "DefaultHTMLPageLayout", "Grid",
 				"DefaultTargetSchema", "IE50", "DelaySign", "false", "OutputType", "Library", "PreBuildEvent", "",
@@ -62,13 +62,13 @@ namespace Garmenix.Lib
 			AddConfig(xmlSettings, "Debug", "DEBUG;TRACE", "true");
 			AddConfig(xmlSettings, "Release", "TRACE", "false");
 
-			XmlNode xmlReferences = XmlOpteration.GetChildNodeByTagName(xmlBuild, "References");
+			XmlNode xmlReferences = XmlOperation.GetChildNodeByTagName(xmlBuild, "References");
 			AddReference(xmlReferences, "System", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.dll");
 			AddReference(xmlReferences, "System.Data", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.Data.dll");
 			AddReference(xmlReferences, "System.XML", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.XML.dll");
 			AddReference(xmlReferences, "Persister", @"..\dll\FENLEDEX.Persister.dll");
 
-			XmlNode xmlInclude = XmlOpteration.GetChildNodeByTagName(XmlOpteration.GetChildNodeByTagName(xmlCsharp, "Files"), "Include");
+			XmlNode xmlInclude = XmlOperation.GetChildNodeByTagName(XmlOperation.GetChildNodeByTagName(xmlCsharp, "Files"), "Include");
 			foreach (ProjectIncludeFile pif in ProjectIncludeFiles.GetCollection())
 			{
 				XmlNode xmlFile = xmlInclude.AppendChild(doc.CreateElement("File"));

@@ -6,7 +6,7 @@ using System.Text;
 namespace Garmenix.Lib
 {
 	/// <summary>
-	/// GenerateDataBase 的摘要说明。
+	/// DataBaseManager 的摘要说明。
 	/// </summary>
 	public class DataBaseManager
 	{

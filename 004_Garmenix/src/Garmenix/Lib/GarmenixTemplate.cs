@@ -34,7 +34,7 @@ namespace Garmenix.Lib
 		}
 
 		//实体类：每个属性一个字段；枚举存为 int 列，类存为 <名称>ID 列，公开属性转换为枚举或引用的对象
-		public static void CreatEntityCalssFile(ApsxmlClassConfig axcc)
+		public static void CreatEntityClassFile(ApsxmlClassConfig axcc)
 		{
 			string app = axcc.AppConfig.AppName;
 			CodeCompileUnit unit = new CodeCompileUnit();
@@ -43,7 +43,7 @@ namespace Garmenix.Lib
 			CodeTypeDeclaration entity = TemplateConstructor.BuildClass(axcc.Name);
 			AddSummary(entity, string.Format("{0} Data object mapping table[{0}] {1}", axcc.Name, axcc.Comment));
 			entity.CustomAttributes.Add(new CodeAttributeDeclaration("Serializable"));
-			entity.CustomAttributes.Add(TemplateConstructor.BulidAttributeDeclaration("FENLEDEX.Persister.Attributes.Class", axcc.Name));
+			entity.CustomAttributes.Add(TemplateConstructor.BuildAttributeDeclaration("FENLEDEX.Persister.Attributes.Class", axcc.Name));
 			nspace.Types.Add(entity);
 
 			foreach (GarmenixXmlPropertyConfig apc in axcc.GarmenixXmlPropertyConfigs.GetCollection())
@@ -56,7 +56,7 @@ namespace Garmenix.Lib
 						string enumType = app + ".Enums." + apc.Area;
 						entity.Members.Add(TemplateConstructor.BuildField(field, "System.Int32", MemberAttributes.Private));
 						property = TemplateConstructor.BuildProperty("E_" + apc.Name, "System.Int32", PrivateMember, field, field);
-						property.CustomAttributes.Add(TemplateConstructor.BulidAttributeDeclaration("FENLEDEX.Persister.Attributes.Property", apc.Name));
+						property.CustomAttributes.Add(TemplateConstructor.BuildAttributeDeclaration("FENLEDEX.Persister.Attributes.Property", apc.Name));
 						entity.Members.Add(property);
 						property = TemplateConstructor.BuildProperty(apc.Name, enumType, PublicMember);
 						property.GetStatements.Add(new CodeMethodReturnStatement(new CodeCastExpression(enumType, Field(field))));
@@ -109,24 +109,24 @@ namespace Garmenix.Lib
 			CodeTypeReferenceExpression baseManager = new CodeTypeReferenceExpression("BaseManager");
 			CodeExpression load = new CodeMethodInvokeExpression(baseManager, "Load",
 				new CodeTypeOfExpression(entityType), new CodeArgumentReferenceExpression("ID"));
-			CodeMemberMethod method = TemplateConstructor.BulidMethod("GetByID", entityType, PublicMember);
+			CodeMemberMethod method = TemplateConstructor.BuildMethod("GetByID", entityType, PublicMember);
 			method.Parameters.Add(new CodeParameterDeclarationExpression("System.Guid", "ID"));
 			method.Statements.Add(new CodeMethodReturnStatement(new CodeCastExpression(entityType, load)));
 			manager.Members.Add(method);
 
-			method = TemplateConstructor.BulidMethod("GetobjectbyID", "System.Object", PublicMember);
+			method = TemplateConstructor.BuildMethod("GetobjectbyID", "System.Object", PublicMember);
 			method.Parameters.Add(new CodeParameterDeclarationExpression("System.Guid", "ID"));
 			method.Statements.Add(new CodeMethodReturnStatement(load));
 			manager.Members.Add(method);
 
-			method = TemplateConstructor.BulidMethod("GetALL", "System.Collections.ArrayList", PublicMember);
+			method = TemplateConstructor.BuildMethod("GetALL", "System.Collections.ArrayList", PublicMember);
 			method.Statements.Add(new CodeMethodReturnStatement(new CodeMethodInvokeExpression(baseManager, "Find",
 				new CodeMethodInvokeExpression(new CodeTypeReferenceExpression("System.String"), "Format",
 					new CodePrimitiveExpression("select [${0}$] from [" + axcc.Name + "]"),
 					new CodePropertyReferenceExpression(new CodeTypeOfExpression(entityType), "AssemblyQualifiedName")))));
 			manager.Members.Add(method);
 
-			method = TemplateConstructor.BulidMethod("Find", "System.Collections.ArrayList", PublicMember);
+			method = TemplateConstructor.BuildMethod("Find", "System.Collections.ArrayList", PublicMember);
 			method.Parameters.Add(new CodeParameterDeclarationExpression("System.String", "sql"));
 			method.Statements.Add(new CodeMethodReturnStatement(new CodeMethodInvokeExpression(baseManager, "Find",
 				new CodeArgumentReferenceExpression("sql"))));
@@ -136,7 +136,7 @@ namespace Garmenix.Lib
 			string[,] writes = { { "Add", "Insert" }, { "Delete", "Delete" }, { "Update", "Update" } };
 			for (int i = 0; i < writes.GetLength(0); i++)
 			{
-				method = TemplateConstructor.BulidMethod(writes[i, 0], "System.Void", PublicMember);
+				method = TemplateConstructor.BuildMethod(writes[i, 0], "System.Void", PublicMember);
 				method.Parameters.Add(new CodeParameterDeclarationExpression(entityType, "o"));
 				method.Statements.Add(new CodeMethodInvokeExpression(baseManager, writes[i, 1], new CodeArgumentReferenceExpression("o")));
 				manager.Members.Add(method);
@@ -159,7 +159,7 @@ namespace Garmenix.Lib
 				{
 					CodeMemberField member = TemplateConstructor.BuildField(axemc.Name, axec.Name, MemberAttributes.Public);
 					member.InitExpression = new CodeSnippetExpression(axemc.Value);
-					member.CustomAttributes.Add(TemplateConstructor.BulidAttributeDeclaration("System.ComponentModel.Description", axemc.Comment));
+					member.CustomAttributes.Add(TemplateConstructor.BuildAttributeDeclaration("System.ComponentModel.Description", axemc.Comment));
 					e.Members.Add(member);
 				}
 				nspace.Types.Add(e);

@@ -14,7 +14,7 @@ namespace Garmenix.Lib
 	{
 		private XmlDocument doc = new XmlDocument();
 		public GarmenixXmlAppConfig AppConfig;
-		public GarmenixXmlDataBaseConfig DbConifg;
+		public GarmenixXmlDataBaseConfig DbConfig;
 		public ApsxmlClassConfigCollection ApsxmlClassConfigs = new ApsxmlClassConfigCollection();
 		public ApsxmlEnumConfigCollection GarmenixEnumConfigs = new ApsxmlEnumConfigCollection();
 
@@ -37,8 +37,8 @@ namespace Garmenix.Lib
 		private void Init()
 		{
 			XmlElement root = doc.DocumentElement;
-			AppConfig = new GarmenixXmlAppConfig((XmlElement)XmlOpteration.GetChildNodeByTagName(root, "Assembly"));
-			DbConifg = new GarmenixXmlDataBaseConfig((XmlElement)XmlOpteration.GetChildNodeByTagName(root, "DataBase"));
+			AppConfig = new GarmenixXmlAppConfig((XmlElement)XmlOperation.GetChildNodeByTagName(root, "Assembly"));
+			DbConfig = new GarmenixXmlDataBaseConfig((XmlElement)XmlOperation.GetChildNodeByTagName(root, "DataBase"));
 			foreach (XmlNode node in root.ChildNodes)
 			{
 				if (node.Name == "Class")

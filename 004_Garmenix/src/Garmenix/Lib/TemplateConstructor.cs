@@ -74,19 +74,17 @@ namespace Garmenix.Lib
 			m_field.Attributes = mAttrib;
 			return m_field;
 		}
-		public static CodeMemberMethod BulidMethod(string sName, string sType, MemberAttributes mAttrib)
+		public static CodeMemberMethod BuildMethod(string sName, string sType, MemberAttributes mAttrib)
 		{
-			CodeMemberMethod m_methed = new CodeMemberMethod();
-			m_methed.Name = sName;
-			m_methed.ReturnType = new CodeTypeReference(sType);
-			m_methed.Attributes = mAttrib;
-			return m_methed;
+			CodeMemberMethod m_method = new CodeMemberMethod();
+			m_method.Name = sName;
+			m_method.ReturnType = new CodeTypeReference(sType);
+			m_method.Attributes = mAttrib;
+			return m_method;
 		}
-		public static CodeAttributeDeclaration BulidAttributeDeclaration(string Name,object arg)
+		public static CodeAttributeDeclaration BuildAttributeDeclaration(string Name,object arg)
 		{
-			CodeAttributeDeclaration m_attl;
-			m_attl =new CodeAttributeDeclaration(Name,new CodeAttributeArgument(new CodePrimitiveExpression(arg)));
-			return m_attl;
+			return new CodeAttributeDeclaration(Name,new CodeAttributeArgument(new CodePrimitiveExpression(arg)));
 		}
 		//生成代码
 		public static string GenerateCode(CodeCompileUnit hwCompileUnit)
@@ -102,8 +100,7 @@ namespace Garmenix.Lib
 		//生成选项
 		public static CodeGeneratorOptions GetGeneratorOptions()
 		{
-			CodeGeneratorOptions options = new CodeGeneratorOptions();
-			return options;
+			return new CodeGeneratorOptions();
 		}
 		public static string ReplaceTitle(string sf,string CreatUser,string CreatTime,string title)
 		{

@@ -55,7 +55,7 @@ namespace Garmenix.Lib
 						XmlNode tmpNode = CurrentNode;
 						for(int i=1;i<sArr.Length;i++)
 						{
-							XmlNode tNode = XmlOpteration.SelectNodeByTagName(tmpNode,sArr[i]);
+							XmlNode tNode = XmlOperation.SelectNodeByTagName(tmpNode,sArr[i]);
 							if (tNode == null)
 								tNode = tmpNode.Attributes[sArr[i]];
 							if (tNode == null)
@@ -158,7 +158,7 @@ namespace Garmenix.Lib
 		{
 			System.Text.StringBuilder builder = new System.Text.StringBuilder();
 
-			string TemplateTemplate = "<a style='COLOR: #0000ff' href='{0}Edit.aspx?Action=Edit&ID=<%# DataBinder.Eval(Container, \"DataItem.{1}.ID\") %>'>";
+			string linkTemplate = "<a style='COLOR: #0000ff' href='{0}Edit.aspx?Action=Edit&ID=<%# DataBinder.Eval(Container, \"DataItem.{1}.ID\") %>'>";
 			foreach(GarmenixXmlPropertyConfig apc in xmlClassConfig.GarmenixXmlPropertyConfigs.GetCollection())
 			{
 				// A linked class shows its Name as a link to the Area edit page, carrying its ID.
@@ -167,7 +167,7 @@ namespace Garmenix.Lib
 					builder.Append(string.Format("\r\n\t<asp:TemplateColumn HeaderText=\"{0}\">",apc.Comment));
 					builder.Append("\r\n\t\t<ItemTemplate>");
 					builder.Append("\r\n\t\t\t");
-					builder.Append(string.Format(TemplateTemplate,apc.Area,apc.Name));
+					builder.Append(string.Format(linkTemplate,apc.Area,apc.Name));
 					builder.Append(string.Format(@"<%# DataBinder.Eval(Container, ""DataItem.{0}.Name"") %></a>",apc.Name));
 					builder.Append("\r\n\t\t</ItemTemplate>");
 					builder.Append("\r\n\t</asp:TemplateColumn>");

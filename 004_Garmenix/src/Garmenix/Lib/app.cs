@@ -40,174 +40,174 @@ namespace Garmenix.Lib
         //构建WEB工程
         private void Build()
         {
-            XmlNode xmlCsharp = XmlOpteration.SelectNodeByTagName(xmlRoot, "CSHARP");
-            xmlCsharp.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "ProjectType", "Web"));
-            xmlCsharp.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "ProductVersion", "7.10.3077"));
-            xmlCsharp.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "SchemaVersion", "2.0"));
-            xmlCsharp.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "ProjectGuid", ProjectGuid.ToString()));
+            XmlNode xmlCsharp = XmlOperation.SelectNodeByTagName(xmlRoot, "CSHARP");
+            xmlCsharp.Attributes.Append(XmlOperation.CreatAttribNode(doc, "ProjectType", "Web"));
+            xmlCsharp.Attributes.Append(XmlOperation.CreatAttribNode(doc, "ProductVersion", "7.10.3077"));
+            xmlCsharp.Attributes.Append(XmlOperation.CreatAttribNode(doc, "SchemaVersion", "2.0"));
+            xmlCsharp.Attributes.Append(XmlOperation.CreatAttribNode(doc, "ProjectGuid", ProjectGuid.ToString()));
 
             //构建WEB工程Build节点
-            XmlNode xmlBuild = XmlOpteration.GetChildNodeByTagName(xmlCsharp, "Build");
-            XmlNode xmlSettings = XmlOpteration.GetChildNodeByTagName(xmlBuild, "Settings");
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "ApplicationIcon", ""));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "AssemblyKeyContainerName", ""));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "AssemblyName", ProjectName + ".Web"));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "AssemblyOriginatorKeyFile", ""));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "DefaultClientScript", "JScript"));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "DefaultHTMLPageLayout", "Grid"));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "DefaultTargetSchema", "IE50"));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "DelaySign", "false"));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "OutputType", "Library"));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "PreBuildEvent", ""));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "PostBuildEvent", ""));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RootNamespace", ProjectName + ".Web"));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RunPostBuildEvent", "OnBuildSuccess"));
-            xmlSettings.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "StartupObject", ""));
+            XmlNode xmlBuild = XmlOperation.GetChildNodeByTagName(xmlCsharp, "Build");
+            XmlNode xmlSettings = XmlOperation.GetChildNodeByTagName(xmlBuild, "Settings");
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "ApplicationIcon", ""));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "AssemblyKeyContainerName", ""));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "AssemblyName", ProjectName + ".Web"));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "AssemblyOriginatorKeyFile", ""));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "DefaultClientScript", "JScript"));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "DefaultHTMLPageLayout", "Grid"));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "DefaultTargetSchema", "IE50"));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "DelaySign", "false"));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "OutputType", "Library"));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "PreBuildEvent", ""));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "PostBuildEvent", ""));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RootNamespace", ProjectName + ".Web"));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RunPostBuildEvent", "OnBuildSuccess"));
+            xmlSettings.Attributes.Append(XmlOperation.CreatAttribNode(doc, "StartupObject", ""));
 
-            XmlNode xmlConfig = XmlOpteration.GetChildNodeByTagName(xmlSettings, "Config");
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Name", "Debug"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "AllowUnsafeBlocks", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "BaseAddress", "285212672"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "CheckForOverflowUnderflow", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "ConfigurationOverrideFile", ""));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "DefineConstants", "DEBUG;TRACE"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "DocumentationFile", ""));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "DebugSymbols", "true"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "FileAlignment", "4096"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "IncrementalBuild", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "NoStdLib", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "NoWarn", ""));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Optimize", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "OutputPath", "bin\\"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RegisterForComInterop", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RemoveIntegerChecks", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "TreatWarningsAsErrors", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "WarningLevel", "4"));
+            XmlNode xmlConfig = XmlOperation.GetChildNodeByTagName(xmlSettings, "Config");
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Name", "Debug"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "AllowUnsafeBlocks", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "BaseAddress", "285212672"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "CheckForOverflowUnderflow", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "ConfigurationOverrideFile", ""));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "DefineConstants", "DEBUG;TRACE"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "DocumentationFile", ""));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "DebugSymbols", "true"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "FileAlignment", "4096"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "IncrementalBuild", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "NoStdLib", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "NoWarn", ""));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Optimize", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "OutputPath", "bin\\"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RegisterForComInterop", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RemoveIntegerChecks", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "TreatWarningsAsErrors", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "WarningLevel", "4"));
 
             // A second Config element is created and appended directly rather than looked up, so
             // Settings ends up holding Debug first and Release second.
             xmlConfig = doc.CreateNode(XmlNodeType.Element, "Config", "");
             xmlSettings.AppendChild(xmlConfig);
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Name", "Release"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "AllowUnsafeBlocks", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "BaseAddress", "285212672"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "CheckForOverflowUnderflow", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "ConfigurationOverrideFile", ""));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "DefineConstants", "TRACE"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "DocumentationFile", ""));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "DebugSymbols", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "FileAlignment", "4096"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "IncrementalBuild", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "NoStdLib", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "NoWarn", ""));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Optimize", "true"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "OutputPath", "bin\\"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RegisterForComInterop", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RemoveIntegerChecks", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "TreatWarningsAsErrors", "false"));
-            xmlConfig.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "WarningLevel", "4"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Name", "Release"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "AllowUnsafeBlocks", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "BaseAddress", "285212672"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "CheckForOverflowUnderflow", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "ConfigurationOverrideFile", ""));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "DefineConstants", "TRACE"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "DocumentationFile", ""));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "DebugSymbols", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "FileAlignment", "4096"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "IncrementalBuild", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "NoStdLib", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "NoWarn", ""));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Optimize", "true"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "OutputPath", "bin\\"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RegisterForComInterop", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RemoveIntegerChecks", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "TreatWarningsAsErrors", "false"));
+            xmlConfig.Attributes.Append(XmlOperation.CreatAttribNode(doc, "WarningLevel", "4"));
 
             //构建Build节点下—>References节点
-            XmlNode xmlReferences = XmlOpteration.GetChildNodeByTagName(xmlBuild, "References");
-            XmlNode xmlReference = XmlOpteration.GetChildNodeByTagName(xmlReferences, "Reference");
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Name", "System"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "AssemblyName", "System"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "HintPath", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.dll"));
+            XmlNode xmlReferences = XmlOperation.GetChildNodeByTagName(xmlBuild, "References");
+            XmlNode xmlReference = XmlOperation.GetChildNodeByTagName(xmlReferences, "Reference");
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Name", "System"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "AssemblyName", "System"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "HintPath", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.dll"));
             // Each further Reference is a new element appended to References, so the first
             // reference comes from the lookup above and the rest follow in the order written here.
             xmlReference = doc.CreateNode(XmlNodeType.Element, "Reference", "");
             xmlReferences.AppendChild(xmlReference);
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Name", "System.Drawing"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "AssemblyName", "System.Drawing"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "HintPath", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.Drawing.dll"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Name", "System.Drawing"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "AssemblyName", "System.Drawing"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "HintPath", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.Drawing.dll"));
             xmlReference = doc.CreateNode(XmlNodeType.Element, "Reference", "");
             xmlReferences.AppendChild(xmlReference);
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Name", "System.Data"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "AssemblyName", "System.Data"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "HintPath", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.Data.dll"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Name", "System.Data"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "AssemblyName", "System.Data"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "HintPath", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.Data.dll"));
             xmlReference = doc.CreateNode(XmlNodeType.Element, "Reference", "");
             xmlReferences.AppendChild(xmlReference);
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Name", "System.Web"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "AssemblyName", "System.Web"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "HintPath", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.Web.dll"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Name", "System.Web"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "AssemblyName", "System.Web"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "HintPath", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.Web.dll"));
             xmlReference = doc.CreateNode(XmlNodeType.Element, "Reference", "");
             xmlReferences.AppendChild(xmlReference);
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Name", "System.XML"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "AssemblyName", "System.XML"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "HintPath", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.XML.dll"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Name", "System.XML"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "AssemblyName", "System.XML"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "HintPath", @"E:\WINNT\Microsoft.NET\Framework\v1.1.4322\System.XML.dll"));
             xmlReference = doc.CreateNode(XmlNodeType.Element, "Reference", "");
             xmlReferences.AppendChild(xmlReference);
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Name", "Persister"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "AssemblyName", "Persister"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "HintPath", @"..\dll\FENLEDEX.Persister.dll"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Name", "Persister"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "AssemblyName", "Persister"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "HintPath", @"..\dll\FENLEDEX.Persister.dll"));
             xmlReference = doc.CreateNode(XmlNodeType.Element, "Reference", "");
             xmlReferences.AppendChild(xmlReference);
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Name", "Com.LanviLor.WebControls"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "AssemblyName", "Com.LanviLor.WebControls"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "HintPath", @"..\dll\Com.LanviLor.WebControls.dll"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Name", "Com.LanviLor.WebControls"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "AssemblyName", "Com.LanviLor.WebControls"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "HintPath", @"..\dll\Com.LanviLor.WebControls.dll"));
 
             //加入对类库工程的引用
             xmlReference = doc.CreateNode(XmlNodeType.Element, "Reference", "");
             xmlReferences.AppendChild(xmlReference);
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Name", this.ProjectName));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Project", "{" + sid.ToString() + "}"));
-            xmlReference.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "Package", "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Name", this.ProjectName));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Project", "{" + sid.ToString() + "}"));
+            xmlReference.Attributes.Append(XmlOperation.CreatAttribNode(doc, "Package", "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}"));
 
             //构建WEB工程Files节点
-            XmlNode xmlFiles = XmlOpteration.GetChildNodeByTagName(xmlCsharp, "Files");
-            XmlNode xmlInclude = XmlOpteration.GetChildNodeByTagName(xmlFiles, "Include");
+            XmlNode xmlFiles = XmlOperation.GetChildNodeByTagName(xmlCsharp, "Files");
+            XmlNode xmlInclude = XmlOperation.GetChildNodeByTagName(xmlFiles, "Include");
 
-            XmlNode xmlInclueFile;
+            XmlNode xmlIncludeFile;
             // Files from ProjectIncludeFiles are written first, in collection order, ahead of the
             // fixed entries added below.
             foreach (ProjectIncludeFile pif in ProjectIncludeFiles.GetCollection())
             {
-                xmlInclueFile = doc.CreateNode(XmlNodeType.Element, "File", "");
-                xmlInclude.AppendChild(xmlInclueFile);
-                xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RelPath", pif.RelPath));
+                xmlIncludeFile = doc.CreateNode(XmlNodeType.Element, "File", "");
+                xmlInclude.AppendChild(xmlIncludeFile);
+                xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RelPath", pif.RelPath));
                 // SubType and DependentUpon are written only when not null, so leaving them null
                 // omits the attribute instead of writing an empty one.
                 if (pif.SubType != null)
-                    xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "SubType", pif.SubType));
+                    xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "SubType", pif.SubType));
                 if (pif.DependentUpon != null)
-                    xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "DependentUpon", pif.DependentUpon));
-                xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "BuildAction", pif.BuildAction));
+                    xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "DependentUpon", pif.DependentUpon));
+                xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "BuildAction", pif.BuildAction));
             }
 
             //添加置web.config文件
-            xmlInclueFile = doc.CreateNode(XmlNodeType.Element, "File", "");
-            xmlInclude.AppendChild(xmlInclueFile);
-            xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RelPath", "Web.config"));
-            xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "BuildAction", "Content"));
+            xmlIncludeFile = doc.CreateNode(XmlNodeType.Element, "File", "");
+            xmlInclude.AppendChild(xmlIncludeFile);
+            xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RelPath", "Web.config"));
+            xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "BuildAction", "Content"));
 
             //添加AssemblyInfo.cs
-            xmlInclueFile = doc.CreateNode(XmlNodeType.Element, "File", "");
-            xmlInclude.AppendChild(xmlInclueFile);
-            xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RelPath", "AssemblyInfo.cs"));
-            xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "BuildAction", "Compile"));
+            xmlIncludeFile = doc.CreateNode(XmlNodeType.Element, "File", "");
+            xmlInclude.AppendChild(xmlIncludeFile);
+            xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RelPath", "AssemblyInfo.cs"));
+            xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "BuildAction", "Compile"));
 
             //添加ControlHelper.cs
-            xmlInclueFile = doc.CreateNode(XmlNodeType.Element, "File", "");
-            xmlInclude.AppendChild(xmlInclueFile);
-            xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RelPath", "ControlHelper.cs"));
-            xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "BuildAction", "Compile"));
+            xmlIncludeFile = doc.CreateNode(XmlNodeType.Element, "File", "");
+            xmlInclude.AppendChild(xmlIncludeFile);
+            xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RelPath", "ControlHelper.cs"));
+            xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "BuildAction", "Compile"));
 
             //添加左菜单
-            xmlInclueFile = doc.CreateNode(XmlNodeType.Element, "File", "");
-            xmlInclude.AppendChild(xmlInclueFile);
-            xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RelPath", "leftMenu.htm"));
-            xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "BuildAction", "Content"));
+            xmlIncludeFile = doc.CreateNode(XmlNodeType.Element, "File", "");
+            xmlInclude.AppendChild(xmlIncludeFile);
+            xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RelPath", "leftMenu.htm"));
+            xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "BuildAction", "Content"));
 
-            xmlInclueFile = doc.CreateNode(XmlNodeType.Element, "File", "");
-            xmlInclude.AppendChild(xmlInclueFile);
-            xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RelPath", "index.htm"));
-            xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "BuildAction", "Content"));
+            xmlIncludeFile = doc.CreateNode(XmlNodeType.Element, "File", "");
+            xmlInclude.AppendChild(xmlIncludeFile);
+            xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RelPath", "index.htm"));
+            xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "BuildAction", "Content"));
 
             //添加管理菜单
-            xmlInclueFile = doc.CreateNode(XmlNodeType.Element, "File", "");
-            xmlInclude.AppendChild(xmlInclueFile);
-            xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "RelPath", "ManageMenu.htm"));
-            xmlInclueFile.Attributes.Append(XmlOpteration.CreatAttribNode(doc, "BuildAction", "Content"));
+            xmlIncludeFile = doc.CreateNode(XmlNodeType.Element, "File", "");
+            xmlInclude.AppendChild(xmlIncludeFile);
+            xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "RelPath", "ManageMenu.htm"));
+            xmlIncludeFile.Attributes.Append(XmlOperation.CreatAttribNode(doc, "BuildAction", "Content"));
         }
 
 
@@ -387,10 +387,10 @@ namespace Garmenix.Lib
             doc.XmlResolver = null;
             doc.Load(path);
 
-            XmlNode xmlApp = XmlOpteration.SelectNodeByTagName(doc.DocumentElement, "appSettings");
+            XmlNode xmlApp = XmlOperation.SelectNodeByTagName(doc.DocumentElement, "appSettings");
             // The appSettings entry keyed "ConnStrBase" must already exist with a value attribute,
             // because only its value is rewritten here.
-            XmlNode xmlNodeConnect = XmlOpteration.SelectNodeByKey(xmlApp, "ConnStrBase");
+            XmlNode xmlNodeConnect = XmlOperation.SelectNodeByKey(xmlApp, "ConnStrBase");
             xmlNodeConnect.Attributes["value"].InnerText = str;
             doc.Save(path);
         }
@@ -400,10 +400,10 @@ namespace Garmenix.Lib
         {
             // The .webinfo file is written before IIS is contacted, so it exists even when the
             // virtual directory is not created.
-            string strredierect = @"<VisualStudioUNCWeb><Web URLPath = ""http://{0}/{1}/{2}"" /></VisualStudioUNCWeb>";
-            strredierect = string.Format(strredierect, Server, VirtualDir, ProjectName);
+            string strRedirect = @"<VisualStudioUNCWeb><Web URLPath = ""http://{0}/{1}/{2}"" /></VisualStudioUNCWeb>";
+            strRedirect = string.Format(strRedirect, Server, VirtualDir, ProjectName);
             StreamWriter sw = new StreamWriter(PathDir + "\\" + ProjectName + ".webinfo");
-            sw.Write(strredierect);
+            sw.Write(strRedirect);
             sw.Close();
 
             CreateWebDir.IISManager p_oIISManager = new CreateWebDir.IISManager(Server);

@@ -18,10 +18,10 @@ namespace Garmenix.UI
 			doc = axdm;
 			txtAppName = AddTextBox("txtAppName", "程序集名", doc.AppConfig.AppName);
 			txtComment = AddTextBox("txtComment", "说明", doc.AppConfig.Comment);
-			txtServer = AddTextBox("txtServer", "数据库服务器", doc.DbConifg.Server);
-			txtDbName = AddTextBox("txtDbName", "数据库名", doc.DbConifg.DbName);
-			txtUser = AddTextBox("txtUser", "用户", doc.DbConifg.User);
-			txtPassword = AddTextBox("txtPassword", "密码", doc.DbConifg.Password);
+			txtServer = AddTextBox("txtServer", "数据库服务器", doc.DbConfig.Server);
+			txtDbName = AddTextBox("txtDbName", "数据库名", doc.DbConfig.DbName);
+			txtUser = AddTextBox("txtUser", "用户", doc.DbConfig.User);
+			txtPassword = AddTextBox("txtPassword", "密码", doc.DbConfig.Password);
 			lstClass = AddList("Class", "类");
 			foreach (ApsxmlClassConfig axcc in doc.ApsxmlClassConfigs.GetCollection())
 				lstClass.Add(axcc, axcc.Name);
@@ -35,10 +35,10 @@ namespace Garmenix.UI
 		{
 			doc.AppConfig.AppName = txtAppName.Text;
 			doc.AppConfig.Comment = txtComment.Text;
-			doc.DbConifg.Server = txtServer.Text;
-			doc.DbConifg.DbName = txtDbName.Text;
-			doc.DbConifg.User = txtUser.Text;
-			doc.DbConifg.Password = txtPassword.Text;
+			doc.DbConfig.Server = txtServer.Text;
+			doc.DbConfig.DbName = txtDbName.Text;
+			doc.DbConfig.User = txtUser.Text;
+			doc.DbConfig.Password = txtPassword.Text;
 			foreach (ApsxmlClassConfig axcc in lstClass.Removed(doc.ApsxmlClassConfigs.GetCollection()))
 				doc.RemoveClass(axcc);
 			foreach (string name in lstClass.Added())

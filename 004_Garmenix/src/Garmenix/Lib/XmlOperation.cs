@@ -4,9 +4,9 @@ using System.Xml;
 namespace Garmenix.Lib
 {
 	/// <summary>
-	/// XmlOpteration 节点操作
+	/// XmlOperation 节点操作
 	/// </summary>
-	public class XmlOpteration
+	public class XmlOperation
 	{
 		//名为 name 的子元素，没有则返回 null
 		public static XmlNode SelectNodeByTagName(XmlNode node, string name)
