@@ -11,13 +11,13 @@ port=${SHOP_PORT:-8080}
 fcgi=${SHOP_FCGI_PORT:-9000}
 data=${SHOP_DATA:-$top/.run/data}
 run=$top/.run/site-$port
-site=$top/002_shopWeb/src
+site=$top/shopWeb/src
 mkdir -p "$data" "$run"
 
-dotnet build -v q 002_shopWeb/shopWeb.csproj >"$run/build.log" || { cat "$run/build.log"; exit 1; }
+dotnet build -v q shopWeb/shopWeb.csproj >"$run/build.log" || { cat "$run/build.log"; exit 1; }
 dotnet build -v q stubs/SqlServer >>"$run/build.log" || { cat "$run/build.log"; exit 1; }
 # The web controls' example page is served from the site's root.
-ln -sf "$top/001_ComLanviLorWebControls/example/WebControls.aspx" "$site/WebControls.aspx"
+ln -sf "$top/Com.LanviLor.WebControls/example/WebControls.aspx" "$site/WebControls.aspx"
 
 pids=
 trap 'kill $pids 2>/dev/null; wait' EXIT
@@ -25,7 +25,7 @@ trap 'exit 0' INT TERM
 started() { until grep -q "$2" "$1" 2>/dev/null; do sleep 0.2; done; }
 
 # The shop's database is made from its schema the first time, and kept in the data folder after.
-script=; [ -f "$data/shop.db" ] || script="--script 002_shopWeb/shop.sql"
+script=; [ -f "$data/shop.db" ] || script="--script shopWeb/shop.sql"
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll "$data" $script >"$run/sqlserver.log" 2>&1 &
 pids="$pids $!"
 started "$run/sqlserver.log" listening
@@ -48,7 +48,7 @@ http {
 	server {
 		listen 127.0.0.1:$port;
 		charset utf-8;
-		location /webctrl_client/ { alias $top/001_ComLanviLorWebControls/webctrl_client/; }
+		location /webctrl_client/ { alias $top/Com.LanviLor.WebControls/webctrl_client/; }
 		location / {
 			root $site;
 			fastcgi_pass 127.0.0.1:$fcgi;

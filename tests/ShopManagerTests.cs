@@ -5,7 +5,7 @@ using shop.Enums;
 using shop.Logic;
 using Xunit;
 
-// The shop's managers on the shop's tables (002_shopWeb/shop.sql), through the SQL Server stand-in.
+// The shop's managers on the shop's tables (shopWeb/shop.sql), through the SQL Server stand-in.
 [Collection("shop database")]
 public class ShopManagerTests
 {

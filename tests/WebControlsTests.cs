@@ -117,7 +117,7 @@ public class WebControlsTests
     {
         InWeb(() =>
         {
-            string client = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../001_ComLanviLorWebControls/webctrl_client/1_1/");
+            string client = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../Com.LanviLor.WebControls/webctrl_client/1_1/");
             BaseButton[] buttons = { new AddButton(), new CancelButton(), new CloseButton(), new ConfirmButton(), new DeleteButton(), new EditButton(),
                 new FindButton(), new LoginButton(), new NextButton(), new PreviousButton(), new ResetButton(), new SaveButton() };
             string[] texts = { "添加A", "取消C", "关闭C", "确定O", "删除D", "编辑E", "查找F", "登录L", "下一步N", "上一步P", "重写R", "保存S" };
